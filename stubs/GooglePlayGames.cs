@@ -1,0 +1,128 @@
+// Stand-in for the Google Play Games plugin (GooglePlayGames, .BasicApi, .BasicApi.Multiplayer):
+// sign-in and real-time rooms. The game's server is not rebuilt: sign-in succeeds with a local
+// user; a quick game, an invitation or an inbox accept makes a room of this player and one
+// opponent, in the seat the host chose, and reports setup progress and OnRoomConnected(true).
+// Every message sent is recorded, the host hands in the opponent's messages and departure, and
+// achievements keep their progress.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.Multiplayer;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.Impl;
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform
+    {
+        public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
+        public static bool DebugLogEnabled { get; set; }
+
+        public ILocalUser localUser { get; } = new LocalUser();
+        public RealTimeMultiplayerClient RealTime { get; } = new RealTimeMultiplayerClient();
+        /// <summary>Progress per achievement id: percent reported, or steps incremented.</summary>
+        public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => Instance = new PlayGamesPlatform();
+        public static PlayGamesPlatform Activate() => Instance;
+
+        public void ShowAchievementsUI() => Debug.Log("PlayGames: achievements UI");
+
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Achievements[achievementID] = progress;
+            callback(true);
+        }
+
+        public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
+        {
+            Achievements.TryGetValue(achievementID, out double v);
+            Achievements[achievementID] = v + steps;
+            callback(true);
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi
+{
+    public class PlayGamesClientConfiguration
+    {
+        public class Builder
+        {
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public class Participant
+    {
+        public string ParticipantId { get; }
+        public Participant(string id) { ParticipantId = id; }
+    }
+
+    public interface RealTimeMultiplayerListener
+    {
+        void OnRoomSetupProgress(float percent);
+        void OnRoomConnected(bool success);
+        void OnLeftRoom();
+        void OnParticipantLeft(Participant participant);
+        void OnPeersConnected(string[] participantIds);
+        void OnPeersDisconnected(string[] participantIds);
+        void OnRealTimeMessageReceived(bool isReliable, string senderId, byte[] data);
+    }
+
+    public class RealTimeMultiplayerClient
+    {
+        /// <summary>Host side: the seat (0 or 1) this player takes in the next room.</summary>
+        public static int Seat;
+        /// <summary>Every message this player sent, in order.</summary>
+        public readonly List<byte[]> Sent = new List<byte[]>();
+        RealTimeMultiplayerListener listener;
+        List<Participant> room = new List<Participant>();
+        Participant self, opponent;
+
+        public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) => Connect(listener);
+        public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener) => Connect(listener);
+        public void AcceptFromInbox(RealTimeMultiplayerListener listener) => Connect(listener);
+        public void AcceptInvitation(string invitationId, RealTimeMultiplayerListener listener) => Connect(listener);
+
+        void Connect(RealTimeMultiplayerListener l)
+        {
+            listener = l;
+            self = new Participant("p_self");
+            opponent = new Participant("p_opponent");
+            room = Seat == 0 ? new List<Participant> { self, opponent } : new List<Participant> { opponent, self };
+            l.OnRoomSetupProgress(20);
+            l.OnPeersConnected(new[] { opponent.ParticipantId });
+            l.OnRoomConnected(true);
+        }
+
+        public void ShowWaitingRoomUI() => Debug.Log("PlayGames: waiting room UI");
+        public Participant GetSelf() => self;
+        public Participant GetParticipant(string participantId) => room.FirstOrDefault(p => p.ParticipantId == participantId);
+        public List<Participant> GetConnectedParticipants() => room.ToList();
+        public void SendMessageToAll(bool reliable, byte[] data) => Sent.Add(data.ToArray());
+
+        public void LeaveRoom()
+        {
+            var l = listener;
+            listener = null;
+            room = new List<Participant>();
+            l?.OnLeftRoom();
+        }
+
+        /// <summary>Host side: a message from the opponent.</summary>
+        public void Receive(byte[] data) => listener?.OnRealTimeMessageReceived(true, opponent.ParticipantId, data);
+
+        /// <summary>Host side: the opponent drops out of the room.</summary>
+        public void OpponentLeaves()
+        {
+            room.Remove(opponent);
+            listener?.OnPeersDisconnected(new[] { opponent.ParticipantId });
+        }
+    }
+}
