@@ -187,7 +187,7 @@ public static class Scenes
         canon.GetComponent<BoxCollider2D>().size = new Vector2(1, 0.2f);
         Go("bulletSpawn", canon, 1.6f, 0, typeof(Animator), typeof(Animation));
         Go("crosshair", canon, 2.6f, 0, typeof(SpriteRenderer));
-        if (!enemy) canon.AddComponent<Lufa>();
+        canon.AddComponent<Lufa>();
         var hp = Go("hpBar", t, 0, 1.2f, typeof(health));
         for (int i = 1; i <= 3; i++) Go("digit" + i, hp, i * 0.3f - 0.6f, 0, typeof(SpriteRenderer));
         Go("indicator", t, 0, 2, typeof(SpriteRenderer), typeof(Animator));
@@ -385,7 +385,7 @@ public static class Scenes
         foreach (var d in new[] { "digit1", "digit2", "timerBackground" }) Go(d, timer, typeof(Image));
         Go("Wind", ui, typeof(Image));
         var full = Go("full", Go("powerBackground", ui, typeof(Image)));
-        for (int i = 0; i < 8; i++) Go("bar" + i, full, typeof(Image));
+        for (int i = 0; i < 8; i++) Go("bar" + i, full, typeof(Image)).GetComponent<Image>().enabled = i == 0;
 
         var camera = Go("MainCamera", null, 0, 0, typeof(Camera), typeof(FollowCamera), typeof(AudioListener));
         camera.tag = "MainCamera";

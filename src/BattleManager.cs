@@ -1150,7 +1150,8 @@ public class BattleManager : MonoBehaviour
 			stars [i].transform.GetChild (0).GetComponent<Image>().enabled = true;
 		}
 
-		mm.IncrementWinAchivs();
+		if (isMP)
+			mm.IncrementWinAchivs();
 
 	}
 
