@@ -40,7 +40,11 @@ namespace UnityEngine
         public float gravityScale = 1, drag, mass = 1;
         public bool isKinematic, fixedAngle;
         public Vector2 centerOfMass;
-        public void AddForce(Vector2 force) => velocity += force / mass * FixedStep;
+        /// <summary>A force acting over one fixed step; a kinematic body takes none.</summary>
+        public void AddForce(Vector2 force)
+        {
+            if (!isKinematic) velocity += force / mass * FixedStep;
+        }
     }
 
     public class Collider2D : Behaviour
