@@ -112,6 +112,9 @@ public static class Host
         return g?.GetComponent<Collider2D>() ?? throw new ArgumentException("no collider at " + o);
     }
 
+    /// <summary>The app sent to the background (true) or brought back (false).</summary>
+    public static void Pause(bool paused) => Engine.ApplicationPause(paused);
+
     /// <summary>This player's seat (0 or 1) in the next online room.</summary>
     public static void Seat(int seat) => RealTimeMultiplayerClient.Seat = seat;
 

@@ -1,7 +1,8 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, .BasicApi, .BasicApi.Multiplayer):
 // sign-in and real-time rooms. The game's server is not rebuilt: sign-in succeeds with a local
 // user; a quick game, an invitation or an inbox accept makes a room of this player and one
-// opponent, in the seat the host chose, and reports setup progress and OnRoomConnected(true).
+// opponent, in the seat the host chose, and reports setup progress and OnRoomConnected(true);
+// as the plugin does, the room's callbacks come on the game thread a frame later.
 // Every message sent is recorded, the host hands in the opponent's messages and departure, and
 // achievements keep their progress.
 using System;
@@ -15,6 +16,37 @@ using UnityEngine.SocialPlatforms.Impl;
 
 namespace GooglePlayGames
 {
+    /// <summary>Runs the plugin's callbacks in the Update of a kept object, once a whole frame has
+    /// passed since they arose (the server's answer is never immediate).</summary>
+    internal class PlayGamesHelperObject : MonoBehaviour
+    {
+        static PlayGamesHelperObject instance;
+        static readonly List<(int frame, Action action)> queue = new List<(int, Action)>();
+
+        internal static void RunOnGameThread(Action action)
+        {
+            if (instance == null)
+            {
+                queue.Clear();
+                var go = new GameObject("PlayGamesHelperObject");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<PlayGamesHelperObject>();
+            }
+            queue.Add((Time.frameCount, action));
+        }
+
+        void Update()
+        {
+            var due = queue.Where(q => q.frame + 1 < Time.frameCount).ToList();
+            queue.RemoveAll(q => q.frame + 1 < Time.frameCount);
+            foreach (var q in due)
+            {
+                try { q.action(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+    }
+
     public class PlayGamesPlatform
     {
         public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
@@ -96,9 +128,9 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             self = new Participant("p_self");
             opponent = new Participant("p_opponent");
             room = Seat == 0 ? new List<Participant> { self, opponent } : new List<Participant> { opponent, self };
-            l.OnRoomSetupProgress(20);
-            l.OnPeersConnected(new[] { opponent.ParticipantId });
-            l.OnRoomConnected(true);
+            PlayGamesHelperObject.RunOnGameThread(() => l.OnRoomSetupProgress(20));
+            PlayGamesHelperObject.RunOnGameThread(() => l.OnPeersConnected(new[] { opponent.ParticipantId }));
+            PlayGamesHelperObject.RunOnGameThread(() => l.OnRoomConnected(true));
         }
 
         public void ShowWaitingRoomUI() => Debug.Log("PlayGames: waiting room UI");
@@ -112,7 +144,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
             var l = listener;
             listener = null;
             room = new List<Participant>();
-            l?.OnLeftRoom();
+            if (l != null) PlayGamesHelperObject.RunOnGameThread(l.OnLeftRoom);
         }
 
         /// <summary>Host side: a message from the opponent.</summary>
