@@ -25,7 +25,7 @@ public class ServiceTests
         var ads = Get<InterstitialAdFB>("InterstitialAdFB");
         ads.LoadInterstitial();
         Assert.Equal(1, Count("Interstitial ad loaded."));
-        Assert.Equal(1, Count("AudienceNetwork: interstitial") - Count(" loaded"));
+        Assert.Equal(1, Engine.Log.Count(l => l.StartsWith("AudienceNetwork") && l.EndsWith(" shown")));
         Assert.Equal(1, Count("Interstitial ad is showing."));
         ads.ShowInterstitial();
         Assert.Equal(1, Count("Interstitial ad is showing."));
