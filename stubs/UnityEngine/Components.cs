@@ -130,7 +130,7 @@ namespace UnityEngine
             if (ignore) ignoredLayers.Add((a, b));
         }
 
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) =>
+        static bool Ignored(Collider2D a, Collider2D b) =>
             ignoredPairs.Any(p => p == (a, b) || p == (b, a)) ||
             ignoredLayers.Any(p => p == (a.gameObject.layer, b.gameObject.layer) || p == (b.gameObject.layer, a.gameObject.layer));
 
@@ -138,7 +138,7 @@ namespace UnityEngine
         /// (to the collider's object and to its body's object); false when the pair is ignored.</summary>
         public static bool Contact(Collider2D a, Collider2D b, bool trigger, string phase)
         {
-            if (!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy || GetIgnoreCollision(a, b)) return false;
+            if (!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy || Ignored(a, b)) return false;
             Deliver(a, b, trigger, phase);
             Deliver(b, a, trigger, phase);
             return true;

@@ -131,8 +131,8 @@ namespace UnityEngine.EventSystems
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        /// <summary>Nothing is selected here: the host clicks buttons without selecting them.</summary>
+        public GameObject currentSelectedGameObject => null;
         void OnEnable() => current = this;
     }
 
