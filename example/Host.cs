@@ -24,7 +24,6 @@ public static class Host
         Engine.Reset();
         PlayerPrefs.FilePath = prefsFile;
         PlayerPrefs.Load();
-        AudioListener.volume = 1;
         RealTimeMultiplayerClient.Seat = 0;
         Scenes.Register();
         Engine.LoadScene("Menu");

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's static services: Time (scaled by timeScale), Input (taps, touches and
 // keys that the host sets for one frame), Screen (a fixed 1280x800), PlayerPrefs (kept in a text
-// file), Resources (assets the host registers, LoadAll in name order), Debug, Application
-// (LoadLevel at the end of the frame), Handheld, and the inspector attributes.
+// file), Resources (assets the host registers; LoadAll in the order of their paths, a sheet's
+// sprites by name), Debug, Application (LoadLevel at the end of the frame), Handheld, and the
+// inspector attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -137,7 +138,8 @@ namespace UnityEngine
         {
             string p = path.TrimEnd('/');
             return assets.Where(a => (a.path == p || a.path.StartsWith(p + "/")) && a.asset is T)
-                .Select(a => (T)a.asset).OrderBy(a => a.name, StringComparer.Ordinal).ToArray();
+                .OrderBy(a => a.path, StringComparer.Ordinal).ThenBy(a => a.asset.name, StringComparer.Ordinal)
+                .Select(a => (T)a.asset).ToArray();
         }
 
         public static void UnloadUnusedAssets() { }
