@@ -57,11 +57,13 @@ public static class Host
     /// <summary>Player p's tank i in the battle.</summary>
     public static GameObject Tank(int player, int index) => GameManager.getInstance.playersList[player].tanks[index];
 
-    /// <summary>A click on a button: its onClick listeners run (an exception is logged, as the event
-    /// system does).</summary>
+    /// <summary>A click on a button: when it is active and interactable, its onClick listeners run (an
+    /// exception is logged, as the event system does).</summary>
     public static void Click(string path)
     {
-        try { Find(path).GetComponent<Button>().onClick.Invoke(); }
+        var button = Find(path).GetComponent<Button>();
+        if (!button.interactable || !button.enabled || !button.gameObject.activeInHierarchy) return;
+        try { button.onClick.Invoke(); }
         catch (Exception e) { UnityEngine.Debug.LogException(e); }
     }
 

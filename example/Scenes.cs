@@ -80,6 +80,7 @@ public static class Scenes
         explosion.layer = 8;
         explosion.GetComponent<CircleCollider2D>().isTrigger = true;
         explosion.GetComponent<CircleCollider2D>().radius = 1.5f;
+        explosion.GetComponent<ExplonsionCollider>().dmg = 10;
         Weapons_();
         crates = new[] { "hp_box", "ammo_box", "tool_box" }.Select(name =>
         {
@@ -198,7 +199,7 @@ public static class Scenes
         var wind = Go("wind", t, typeof(BoxCollider2D), typeof(Wind));
         wind.GetComponent<BoxCollider2D>().isTrigger = true;
         wind.GetComponent<BoxCollider2D>().size = new Vector2(4, 4);
-        Go("body", t, typeof(PolygonCollider2D));
+        Go("body", t, typeof(PolygonCollider2D)).layer = 13;
         if (enemy)
         {
             var ai = t.GetComponent<EnemyAI>();

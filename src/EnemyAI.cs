@@ -437,6 +437,10 @@ public class EnemyAI : MonoBehaviour
 
         Destroy(this.gameObject);
         gm.playersList[1].tanks.Remove(this.gameObject);
+        if(gm.playersList[1].Equals(BattleManager.activePlayer))
+            BattleManager.activePlayer.tanksLost++;
+        else
+            BattleManager.activePlayer.tanksDefeated++;
         if (gm.playersList[1].tanks.Count == 0)
         {
             bm.tempPlayersList.Remove(gm.playersList[1]);

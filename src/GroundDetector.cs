@@ -44,11 +44,11 @@ public class GroundDetector : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D col)
     {
-        // Drowning applies damage equal to current HP, then switches turn only when no hit is
-        // pending, and clears drowning so it happens once.
+        // Drowning applies damage equal to current HP, then switches turn only when no hit was
+        // pending before it, and clears drowning so it happens once.
         if (touchedWater && drowning)
         {
-            
+            bool hitPending = BattleManager.wasHit;
             if (gameObject.transform.root.gameObject.tag.Contains("Player"))
             {
                 gameObject.transform.root.gameObject.GetComponentInParent<TankMovement>().Hurt(gameObject.transform.root.gameObject.GetComponentInParent<TankMovement>().HP);
@@ -58,7 +58,7 @@ public class GroundDetector : MonoBehaviour
 
                 gameObject.transform.root.gameObject.GetComponentInParent<EnemyAI>().Hurt(gameObject.transform.root.gameObject.GetComponentInParent<EnemyAI>().HP);
             }
-			if(!BattleManager.wasHit){
+			if(!hitPending){
 			GameObject.Find("BattleManager").GetComponent<BattleManager>().ChangeTank();
             BattleManager.wasHit = false;
 			}

@@ -31,6 +31,7 @@ public class Options : MonoBehaviour {
 		volume.value = 100 * PlayerPrefs.GetFloat("volume");
 		music.value = PlayerPrefs.GetFloat("music");
 		vibes.value = PlayerPrefs.GetFloat ("vibes");
+		effects.value = PlayerPrefs.GetFloat ("effects", 1f);
 		asrc = GameObject.Find ("MenuUI").GetComponent<AudioSource> ();
 
 		SetTogle ();

@@ -223,15 +223,35 @@ public class BattleTests
     }
 
     [Fact]
-    public void WaterDrownsATank()
+    public void DrowningOnItsOwnTurnPassesTheTurn()
     {
         Local(2, 2);
+        Miss();
+        WaitForTurn(1);
+        var tank = Active;
+        Trigger(tank.transform.Find("groundDetector"), "Map(Clone)/water");
+        Frames(1);
+        Assert.True(tank == null);
+        Assert.Equal(0, BattleManager.turn);
+        WaitForTurn(0);
+        Assert.Same(Tank(0, 1), Active);
+        Assert.False(Logged("Exception"));
+    }
+
+    [Fact]
+    public void DrowningWhileAHitIsPendingLeavesTheTurnToTheShot()
+    {
+        Local(2, 3);
+        Touch(Shoot(), Tank(1, 0));
         var tank = Tank(1, 1);
         Trigger(tank.transform.Find("groundDetector"), "Map(Clone)/water");
         Frames(1);
         Assert.True(tank == null);
         Assert.Single(Gm.playersList[1].tanks);
-        Assert.Equal(1, Gm.playersList[0].tanksDefeated);
+        Assert.Equal(2, Gm.playersList[0].tanksDefeated);
+        Assert.Equal(0, BattleManager.turn);
+        NextTurn();
+        Assert.Equal(1, BattleManager.turn);
     }
 
     [Fact]
@@ -309,15 +329,15 @@ public class BattleTests
         Frames(2);
         Assert.True(Get<Canvas>("Victory").enabled);
         Assert.Equal("100 %", Get<Text>("Victory/accTxt").text);
-        Assert.Equal("0", Get<Text>("Victory/defTxt").text);
-        Assert.Equal("20", Get<Text>("Victory/coinTxt").text);
-        Assert.Equal(40, ScoreManager.GetCoins());
+        Assert.Equal("2", Get<Text>("Victory/defTxt").text);
+        Assert.Equal("30", Get<Text>("Victory/coinTxt").text);
+        Assert.Equal(50, ScoreManager.GetCoins());
         Assert.Equal(10, PlayerPrefs.GetInt("newXP"));
         Manager.LeaveToMultiMenu();
         Frames(2);
         Assert.Equal("Menu", Engine.Scene);
         Assert.Equal(10, PlayerPrefs.GetInt("exp"));
-        Assert.Equal("x 40", Get<Text>("Armory/CoinText").text);
+        Assert.Equal("x 50", Get<Text>("Armory/CoinText").text);
     }
 
     [Fact]

@@ -96,6 +96,7 @@ public class MenuTests
         options = Get<Options>("Options");
         Assert.Equal(50, options.volume.value);
         Assert.Equal(1, options.vibes.value);
+        Assert.Equal(1, options.effects.value);
         Assert.True(options.togs[2].isOn);
         Assert.Equal(2, PlayerPrefs.GetInt("togs"));
     }

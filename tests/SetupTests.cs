@@ -125,11 +125,11 @@ public class SetupTests
         Assert.Equal("plate_3_0", Find("Panel/0/4/Plate").GetComponent<Image>().sprite.name);
         Assert.True(Get<Canvas>("Main").enabled);
 
-        Click("ColorSelect/Color0");
         Click("Panel/1/Button");
+        Click("ColorSelect/Color1");
         Click("ColorSelect/Color2");
         Tanks.Apply();
-        Assert.Equal(2, gm.playersList[1].chosenColor);
+        Assert.Equal(1, gm.playersList[1].chosenColor);
 
         Click("Panel/0/CancelModel");
         Frames(1);
