@@ -8,6 +8,7 @@ using AssemblyCSharp;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.Multiplayer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -25,6 +26,7 @@ public static class Host
         PlayerPrefs.FilePath = prefsFile;
         PlayerPrefs.Load();
         RealTimeMultiplayerClient.Seat = 0;
+        PlayGamesPlatform.Restart();
         Scenes.Register();
         Engine.LoadScene("Menu");
         Frames(1);
@@ -66,6 +68,26 @@ public static class Host
         try { button.onClick.Invoke(); }
         catch (Exception e) { UnityEngine.Debug.LogException(e); }
     }
+
+    /// <summary>A finger down on a control (a path): the event system's pointer down, which selects an
+    /// interactable control and runs its EventTrigger's PointerDown entries; nothing when a canvas
+    /// group blocks raycasts to it.</summary>
+    public static void Press(string path)
+    {
+        var control = Find(path);
+        for (var t = control.transform; t != null; t = t.parent)
+        {
+            var group = t.GetComponent<CanvasGroup>();
+            if (group != null && !group.blocksRaycasts) return;
+            if (group != null && group.ignoreParentGroups) break;
+        }
+        if (control.activeInHierarchy)
+            ExecuteEvents.Execute(control, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+    }
+
+    /// <summary>The finger lifted from a pressed control: its pointer up, wherever the raycasts go.</summary>
+    public static void Release(string path) =>
+        ExecuteEvents.Execute(Find(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
 
     /// <summary>A tap on the screen: a touch and a mouse press for one frame, their release the next.</summary>
     public static void Tap()

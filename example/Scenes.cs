@@ -413,7 +413,25 @@ public static class Scenes
                     Go("fill", star, typeof(Image)).GetComponent<Image>().enabled = false;
                 }
         }
-        Go("ArrowsController", null, typeof(ArrowsController));
+        var arrows = Go("ArrowsController", null, typeof(ArrowsController)).GetComponent<ArrowsController>();
+        var controls = new (string name, Action down, Action up)[]
+        {
+            ("LeftBtn", arrows.moveLeftON, arrows.moveLeftOFF), ("RightBtn", arrows.moveRightON, arrows.moveRightOFF),
+            ("UpBtn", arrows.moveUpON, arrows.moveUpOFF), ("DownBtn", arrows.moveDownON, arrows.moveDownOFF),
+            ("ShotBtn", arrows.shotON, arrows.shotOFF),
+        };
+        foreach (var (name, down, up) in controls)
+        {
+            var control = Go(name, ui, typeof(Image), typeof(Button), typeof(EventTrigger));
+            control.tag = "Controller";
+            var trigger = control.GetComponent<EventTrigger>();
+            foreach (var (id, action) in new[] { (EventTriggerType.PointerDown, down), (EventTriggerType.PointerUp, up) })
+            {
+                var entry = new EventTrigger.Entry { eventID = id };
+                entry.callback.AddListener(data => action());
+                trigger.triggers.Add(entry);
+            }
+        }
         AudioManager();
         Go("EventSystem", null, typeof(EventSystem));
         Go("Team", null, typeof(Text));

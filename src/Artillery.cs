@@ -91,6 +91,12 @@ public class Artillery : MonoBehaviour {
         GameObject go = Instantiate(aimPrefab, new Vector2(tankPos.x + 3f, tankPos.y + 3f), Quaternion.identity) as GameObject;
 
         Camera.main.GetComponent<FollowCamera>().target = go;
+        if (BattleManager.isMP)
+        {
+            // Both sides drop at the shared aim position, so the marker's place goes out first.
+            GameObject.FindObjectOfType<MultiplayerManager>().aimPos = new Vector3(go.transform.position.x, 0);
+            GameObject.FindObjectOfType<MultiplayerManager>().SendArtilleryAimPosition(go.transform.position.x);
+        }
         return go;
     }
 

@@ -150,6 +150,10 @@ public class FollowCamera : MonoBehaviour {
 					
 				// z of -10 sets the marker's depth.
 				target.transform.position = new Vector3 (pos.x, pos.y, -10);
+				if (BattleManager.isMP) {
+					FindObjectOfType<MultiplayerManager> ().aimPos = new Vector3 (pos.x, 0);
+					FindObjectOfType<MultiplayerManager> ().SendArtilleryAimPosition (pos.x);
+				}
 
 
 			}

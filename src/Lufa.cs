@@ -99,7 +99,7 @@ public class Lufa : MonoBehaviour {
         
 		setCanonAngleToText ();
 		// Replays an opponent's move: once c reaches the recorded step count, drops that move and
-		// starts the next queued one. Only when none is left does a pending shot fire.
+		// starts the next queued one. Only when no barrel or tank move is left does a pending shot fire.
 		if (mm != null && BattleManager.turn != MultiplayerManager.myPos && c == counter && counter > 0) {
 
             mm.ShowMPStatus("bar c: "+c);
@@ -109,7 +109,7 @@ public class Lufa : MonoBehaviour {
 				StartBarrelMove ();
 				return;
 			} else {
-				if(shouldShoot){
+				if(shouldShoot && mm.moves.Count == 0){
 					Shoot (true);
 				}
 			}
@@ -342,7 +342,6 @@ public class Lufa : MonoBehaviour {
 			upDown = mm.bMoves.First.Value.dir;		
 			counter = mm.bMoves.First.Value.count;	
 			shouldMove = false;
-			shouldShoot = false;
 		}
 	}
 

@@ -175,7 +175,7 @@ public class TankMovement : MonoBehaviour {
             shouldMove = true;
             if(mm.moves.Count > 0)
                 MakeMove();
-            if(canon.gameObject.GetComponentInChildren<Lufa>().shouldShoot == true)
+            if(mm.moves.Count == 0 && mm.bMoves.Count == 0 && canon.gameObject.GetComponentInChildren<Lufa>().shouldShoot == true)
                 canon.gameObject.GetComponentInChildren<Lufa>().Shoot(true);
         }
         else

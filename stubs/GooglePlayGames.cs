@@ -4,7 +4,7 @@
 // opponent, in the seat the host chose, and reports setup progress and OnRoomConnected(true);
 // as the plugin does, the room's callbacks come on the game thread a frame later.
 // Every message sent is recorded, the host hands in the opponent's messages and departure, and
-// achievements keep their progress.
+// achievements keep their progress: once initialised, the platform instance is kept for the run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +49,8 @@ namespace GooglePlayGames
 
     public class PlayGamesPlatform
     {
-        public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
+        static PlayGamesPlatform instance;
+        public static PlayGamesPlatform Instance => instance ??= new PlayGamesPlatform();
         public static bool DebugLogEnabled { get; set; }
 
         public ILocalUser localUser { get; } = new LocalUser();
@@ -57,7 +58,10 @@ namespace GooglePlayGames
         /// <summary>Progress per achievement id: percent reported, or steps incremented.</summary>
         public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
 
-        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => Instance = new PlayGamesPlatform();
+        /// <summary>Once there is an instance, it is kept.</summary>
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => instance ??= new PlayGamesPlatform();
+        /// <summary>Host side: a fresh start of the app, with a server of its own.</summary>
+        public static void Restart() => instance = null;
         public static PlayGamesPlatform Activate() => Instance;
 
         public void ShowAchievementsUI() => Debug.Log("PlayGames: achievements UI");

@@ -15,10 +15,11 @@ public class OnlineTests
     static MultiplayerManager Mm => MultiplayerManager.getInstance;
     static string Bytes(float f) => string.Concat(BitConverter.GetBytes(f).Select(b => " " + b));
 
-    /// <summary>From the menu: online panel, quick game, the room in the given seat.</summary>
-    static void Matchmake(int seat)
+    /// <summary>From the menu (of a fresh start, or the one the game is in): online panel, quick game,
+    /// the room in the given seat.</summary>
+    static void Matchmake(int seat, bool fresh = true)
     {
-        Start();
+        if (fresh) Start();
         Seat(seat);
         var menu = Get<MainMenu>("MenuUI");
         menu.OpenMultiPanel();
@@ -30,9 +31,9 @@ public class OnlineTests
 
     /// <summary>A match up to the first turn: the opponent's map, spawns and ready (seat 1), landings,
     /// the opponent's landing and the countdown.</summary>
-    static void Match(int seat)
+    static void Match(int seat, bool fresh = true)
     {
-        Matchmake(seat);
+        Matchmake(seat, fresh);
         if (seat == 1)
         {
             Receive('L', 1);
@@ -166,6 +167,46 @@ public class OnlineTests
         Assert.Empty(Mm.moves);
     }
 
+    /// <summary>The opponent's move to x (to the right of 0 or not).</summary>
+    static void ReceiveMove(float x) => Receive('V', 1, x < 0 ? 1 : 0, 1, Math.Abs(x));
+
+    static GameObject WaitForShell()
+    {
+        GameObject shell = null;
+        for (int i = 0; i < 120 && shell == null; i++, Frames(1)) shell = Newest<Bullet>();
+        return shell;
+    }
+
+    [Fact]
+    public void OpponentsShotWaitsForAllItsQueuedMovesAndFiresOnce()
+    {
+        Match(1);
+        var tank = Tank(0, 0);
+        float last = (float)Math.Round(tank.transform.position.x + 2, 1);
+        ReceiveMove((float)Math.Round(tank.transform.position.x + 1, 1));
+        ReceiveMove(last);
+        Receive('B', 3, 1);
+        Receive('H', 0, 3f);
+        Assert.NotNull(WaitForShell());
+        Assert.Empty(Mm.moves);
+        Assert.Empty(Mm.bMoves);
+        Assert.Equal(last, tank.transform.position.x, 1);
+        Frames(30);
+        Assert.Equal(1, Gm.playersList[0].shotsCount);
+    }
+
+    [Fact]
+    public void OpponentsShotSurvivesChainedBarrelMoves()
+    {
+        Match(1);
+        var canon = Tank(0, 0).transform.Find("canon");
+        Receive('B', 6, 1);
+        Receive('B', 2, 2);
+        Receive('H', 0, 3f);
+        Assert.NotNull(WaitForShell());
+        Assert.Equal(4, Mathf.RoundToInt(canon.localEulerAngles.z));
+    }
+
     [Fact]
     public void ShortOrUnknownMessagesAreIgnored()
     {
@@ -204,6 +245,37 @@ public class OnlineTests
         Assert.True(Logged("Ping: "));
     }
 
+    [Fact]
+    public void ArtilleryAimIsSentBeforeTheShotAndTheRocketsFallAtTheMarker()
+    {
+        Match(0);
+        Choose(11);
+        var aim = Find("Aim(Clone)");
+        Assert.Equal("A" + Bytes(aim.transform.position.x), Sent().Last());
+        Touches(new UnityEngine.Touch { position = new Vector2(640 + 160, 400), phase = TouchPhase.Began });
+        float x = aim.transform.position.x;
+        Assert.Equal("A" + Bytes(x), Sent().Last());
+        Shoot();
+        Assert.StartsWith("H 11 ", Sent().Last());
+        Seconds(1.3f);
+        var rockets = Engine.Loaded.Where(g => g.name == "Rocket(Clone)").Select(r => r.transform.position.x).ToList();
+        Assert.Equal(4, rockets.Count);
+        Assert.Equal(x - 1.6f, rockets.Min(), 1);
+    }
+
+    [Fact]
+    public void AShotHeldPastTheTimeOutIsReleasedAndSentAtPointEightSeconds()
+    {
+        Match(0);
+        Press("MainUI/ShotBtn");
+        Seconds(34.5f);
+        Assert.Single(Sent(), m => m[0] == 'H');
+        Assert.Equal(1, Gm.playersList[0].shotsCount);
+        Release("MainUI/ShotBtn");
+        Seconds(15);
+        Assert.Equal(1, BattleManager.turn);
+    }
+
     static Timer FindObjectOfTimer() => UnityEngine.Object.FindObjectOfType<Timer>();
 
     [Fact]
@@ -223,10 +295,28 @@ public class OnlineTests
     }
 
     [Fact]
+    public void ASurrenderCountsForItsOwnMatchOnlyAndAchievementsAddUp()
+    {
+        Match(0);
+        Receive('X');
+        Disconnect();
+        Click("DcGame/OK");
+        Assert.True(Get<Canvas>("Victory").enabled);
+        int coins = ScoreManager.GetCoins();
+        Manager.LeaveToMultiMenu();
+        Frames(3);
+        Match(0, fresh: false);
+        Disconnect();
+        Click("DcGame/OK");
+        Assert.False(Get<Canvas>("Victory").enabled);
+        Assert.Equal(coins, ScoreManager.GetCoins());
+        Assert.Equal(2, PlayGamesPlatform.Instance.Achievements["ACHIEVEMENT_ID_PLAY_01"]);
+    }
+
+    [Fact]
     public void LeavingSendsTheSurrenderAndReturnsToTheMenu()
     {
         Match(0);
-        MultiplayerManager.surrender = false;
         Disconnect();
         Assert.Equal(1, Alpha("DcGame"));
         Click("DcGame/OK");

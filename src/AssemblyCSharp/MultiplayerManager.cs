@@ -192,6 +192,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		{
 			// Counts this side's readiness; the opponent's 'R' message adds the other.
 			readyToGo++;
+			surrender = false;
 
 			participants = GetAllPlayers ();
 

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems, UnityEngine.Analytics,
 // UnityEngine.SocialPlatforms and UnityEngine.SceneManagement: the UI components keep their state
 // (Slider clamps its value and Slider and Toggle call onValueChanged on a change), UnityEvent calls
-// its listeners, ExecuteEvents hands an event to the handlers on an object, and
+// its listeners, ExecuteEvents hands an event to the handlers on an object (a press selects an
+// interactable control, EventTrigger calls its entries), and
 // Analytics.CustomEvent logs the event.
 using System;
 using System.Collections.Generic;
@@ -56,9 +57,15 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Selectable : Behaviour
+    /// <summary>A press on an interactable control selects it, and it stays selected after the release.</summary>
+    public class Selectable : Behaviour, EventSystems.IPointerDownHandler
     {
         public bool interactable = true;
+
+        public void OnPointerDown(EventSystems.PointerEventData eventData)
+        {
+            if (interactable) EventSystems.EventSystem.current.SetSelectedGameObject(gameObject);
+        }
     }
 
     public class Button : Selectable
@@ -113,9 +120,38 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
 
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
     public interface IPointerUpHandler : IEventSystemHandler
     {
         void OnPointerUp(PointerEventData eventData);
+    }
+
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+
+    /// <summary>Calls the callbacks of its entries for the pointer events they name.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        public void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var entry in triggers.Where(e => e.eventID == id)) entry.callback.Invoke(eventData);
+        }
     }
 
     public class BaseEventData
@@ -131,14 +167,17 @@ namespace UnityEngine.EventSystems
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
-        /// <summary>Nothing is selected here: the host clicks buttons without selecting them.</summary>
-        public GameObject currentSelectedGameObject => null;
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         void OnEnable() => current = this;
     }
 
     public static class ExecuteEvents
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerDownHandler> pointerDownHandler =>
+            (handler, data) => handler.OnPointerDown((PointerEventData)data);
 
         public static EventFunction<IPointerUpHandler> pointerUpHandler =>
             (handler, data) => handler.OnPointerUp((PointerEventData)data);
