@@ -154,12 +154,11 @@ public class OnlineTests
         var tank = Tank(0, 0);
         Assert.Same(tank, Active);
         float target = (float)Math.Round(tank.transform.position.x + 2, 1);
-        Receive('V', 1, target < 0 ? 1 : 0, 1, Math.Abs(target));
+        ReceiveMove(target);
         Receive('B', 10, 1);
         Receive('H', 0, 3f);
         Assert.Null(Newest<Bullet>());
-        GameObject shell = null;
-        for (int i = 0; i < 60 && shell == null; i++, Frames(1)) shell = Newest<Bullet>();
+        var shell = WaitForShell();
         Assert.Equal(10, Mathf.RoundToInt(tank.transform.Find("canon").localEulerAngles.z));
         Assert.Equal(500 * 3 * 0.02f, shell.GetComponent<Rigidbody2D>().velocity.magnitude, 1);
         Seconds(0.5f);
@@ -169,13 +168,6 @@ public class OnlineTests
 
     /// <summary>The opponent's move to x (to the right of 0 or not).</summary>
     static void ReceiveMove(float x) => Receive('V', 1, x < 0 ? 1 : 0, 1, Math.Abs(x));
-
-    static GameObject WaitForShell()
-    {
-        GameObject shell = null;
-        for (int i = 0; i < 120 && shell == null; i++, Frames(1)) shell = Newest<Bullet>();
-        return shell;
-    }
 
     [Fact]
     public void OpponentsShotWaitsForAllItsQueuedMovesAndFiresOnce()
