@@ -193,7 +193,7 @@ public static class Scenes
         for (int i = 1; i <= 3; i++) Go("digit" + i, hp, i * 0.3f - 0.6f, 0, typeof(SpriteRenderer));
         Go("indicator", t, 0, 2, typeof(SpriteRenderer), typeof(Animator));
         var ground = Go("groundDetector", t, 0, -0.6f, typeof(BoxCollider2D), typeof(GroundDetector));
-        ground.layer = t.layer;
+        ground.layer = 9; // on every tank: Water drowns whatever touches it on layer 9
         ground.GetComponent<BoxCollider2D>().isTrigger = true;
         Go("parachute", Go("tools", t, 0, 1.5f), typeof(SpriteRenderer));
         var wind = Go("wind", t, typeof(BoxCollider2D), typeof(Wind));

@@ -148,6 +148,7 @@ public class BattleManager : MonoBehaviour
 		{
 			isMP = false;
 		}
+		wasHit = false;
 			
 		Debug.Log ("dupa| alpha: " + gm.gameState);
 

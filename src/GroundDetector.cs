@@ -35,7 +35,10 @@ public class GroundDetector : MonoBehaviour
         // Layer 4 is Unity's built-in Water layer; the first contact arms canHurt.
         if(col.gameObject.layer == 4 && !touchedWater)
         {
-            gameObject.transform.root.gameObject.GetComponentInParent<TankMovement>().canHurt = true;
+            if (gameObject.transform.root.gameObject.tag.Contains("Player"))
+                gameObject.transform.root.gameObject.GetComponentInParent<TankMovement>().canHurt = true;
+            if (gameObject.transform.root.gameObject.tag.Contains("Enemy"))
+                gameObject.transform.root.gameObject.GetComponentInParent<EnemyAI>().canHurt = true;
             touchedWater = true;        
 
         }

@@ -255,6 +255,40 @@ public class BattleTests
     }
 
     [Fact]
+    public void DrowningOnTheFirstTurnAfterABattleThatEndedOnAHitPassesTheTurn()
+    {
+        Local(2, 2);
+        var second = Tank(1, 1);
+        Touch(Shoot(), Tank(1, 0));
+        Frames(1);
+        Trigger(Newest<ExplonsionCollider>(), second.transform.Find("body"));
+        Frames(2);
+        Assert.True(Get<Canvas>("Victory").enabled);
+        Manager.LeaveToMultiMenu();
+        Frames(2);
+        int exceptions = Engine.Log.Count(l => l.Contains("Exception"));
+        Local(2, 2, fresh: false);
+        Trigger(Active.transform.Find("groundDetector"), "Map(Clone)/water");
+        Frames(1);
+        Assert.Equal(1, BattleManager.turn);
+        WaitForTurn(1);
+        Assert.Same(Tank(1, 0), Active);
+        Assert.Equal(exceptions, Engine.Log.Count(l => l.Contains("Exception")));
+    }
+
+    [Fact]
+    public void TheComputersTankDrownsInTheWater()
+    {
+        Single(2);
+        var tank = Tank(1, 0);
+        Trigger(tank.transform.Find("groundDetector"), "Map(Clone)/water");
+        Frames(1);
+        Assert.True(tank == null);
+        Assert.Single(Gm.playersList[1].tanks);
+        Assert.False(Logged("Exception"));
+    }
+
+    [Fact]
     public void KillsAndLossesAreCountedForTheActivePlayer()
     {
         Local(2, 2);
