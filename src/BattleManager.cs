@@ -274,6 +274,7 @@ public class BattleManager : MonoBehaviour
 			startBattle ();
 			countToStart = 0;
 		}
+		isCounting = false;
 		ShowWhosTurn (false);
 	}
 
@@ -430,6 +431,7 @@ public class BattleManager : MonoBehaviour
 
 			return;
 		}else{
+			go.GetComponent<Button>().interactable = true;
 			go.GetComponent<Button>().enabled = true;
 		}
 
@@ -445,6 +447,7 @@ public class BattleManager : MonoBehaviour
 
 			firstDigit.enabled = true;
 			secondDigit.enabled = true;
+			go.transform.FindChild ("inf").GetComponent<Image> ().enabled = false;
 
 			go.transform.FindChild ("cross").GetComponent<Image> ().enabled = true;
 
@@ -1035,8 +1038,8 @@ public class BattleManager : MonoBehaviour
 			else
 				ShowSummaryDefeat(gm.playersList[0]);
 		} else{
-			// In a local game with several humans, the active player is shown as the winner.
-			ShowSummaryVictory(activePlayer);
+			// In a local game with several humans, the last player standing is shown as the winner.
+			ShowSummaryVictory(tempPlayersList[0]);
 		}
 	}
 
@@ -1258,6 +1261,7 @@ public class BattleManager : MonoBehaviour
 	public void ShowShowSurrenderDialogForDC()
 	{
 		dcGamePanel.transform.GetChild (1).GetComponent<Text> ().text = "Sorry, but you left the game !";
+		dcGamePanel.transform.GetChild (0).GetComponent<Button> ().onClick.RemoveAllListeners ();
 		dcGamePanel.transform.GetChild (0).GetComponent<Button> ().onClick.AddListener (() => {
 			LeaveToMultiMenu();
 		});
@@ -1266,9 +1270,9 @@ public class BattleManager : MonoBehaviour
 
 	public void ShowSurrenderDialogForNonDC(bool isSurrender)
 	{
-		// The dialog opens only if it is hidden; each opening adds one more click listener to the
-		// button.
+		// The dialog opens only if it is hidden; each opening replaces the button's click listener.
 		if (dcGamePanel.GetComponent<CanvasGroup> ().alpha == 0) {
+			dcGamePanel.transform.GetChild (0).GetComponent<Button> ().onClick.RemoveAllListeners ();
 
 			if (turnPanel.GetComponent<CanvasGroup> ().interactable)
 				ShowWhosTurn(false);
@@ -1333,7 +1337,7 @@ public class BattleManager : MonoBehaviour
 
 	public void HideExitDialog()
 	{
-		if (turn != MultiplayerManager.myPos)
+		if ((isMP || isAI) && turn != MultiplayerManager.myPos)
 		{
 			GameControllersActive (false);
 		}

@@ -126,7 +126,8 @@ public class Bullet : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        
+        // A sped-up shot returns to normal speed however the shell ends.
+        if (Time.timeScale > 1.0f) Time.timeScale = 1.0f;
         GameObject.Find("SubCamera").GetComponent<SubCamera>().setUpTargetPoint(
             new Vector2(transform.position.x, transform.position.y)
             );

@@ -208,7 +208,7 @@ public class EnemyAI : MonoBehaviour
     }
 	/// <summary>
 	/// A random slot from 0 to 5 is tried against the active player's armory. If that slot has no
-	/// ammo, the returned prefab is slot 0.
+	/// ammo, another slot is drawn.
 	/// </summary>
 	GameObject ChoseWeapon ()
 	{
@@ -220,7 +220,7 @@ public class EnemyAI : MonoBehaviour
         }
         else
         {
-            ChoseWeapon();
+            bullet = ChoseWeapon();
         }
         return bullet;
 	}
@@ -241,7 +241,7 @@ public class EnemyAI : MonoBehaviour
         /*Change shooted bullet rotation follow vector*/
         if (missile != null)
         {
-            Vector2 dir = bullet.GetComponent<Rigidbody2D>().velocity;
+            Vector2 dir = missile.GetComponent<Rigidbody2D>().velocity;
             float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90;
             missile.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 		}
@@ -294,7 +294,7 @@ public class EnemyAI : MonoBehaviour
 
         Vector3 dirAngle;
         bool passRay = RaycastPath();
-        dirAngle = new Vector3(dir.x, 0, transform.position.y);
+        dirAngle = new Vector3(dir.x, 0, 0);
         float angle = Vector3.Angle(dir,dirAngle);
         float stdAng = angle;
 

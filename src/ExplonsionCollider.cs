@@ -24,9 +24,9 @@ public class ExplonsionCollider : MonoBehaviour
     {
         // Only edge and polygon colliders react. Hits on other collider types are ignored.
         if (
-            col.GetComponent<Collider2D>().GetType() == typeof(EdgeCollider2D)
+            col.GetType() == typeof(EdgeCollider2D)
             ||
-            col.GetComponent<Collider2D>().GetType() == typeof(PolygonCollider2D)
+            col.GetType() == typeof(PolygonCollider2D)
             )
 
         {

@@ -19,8 +19,8 @@ public class FollowCamera : MonoBehaviour {
 
 	public float mapWidth = 60f;
 	public float mapHeight = 40f;
-	private float xFactor = Screen.width / 1280f;
-	private float yFactor = Screen.height / 800f;
+	private float xFactor;
+	private float yFactor;
 
 	public float targetRatio = 0.6f;
 
@@ -31,6 +31,9 @@ public class FollowCamera : MonoBehaviour {
 	public bool isTouch{ get; set; }
 
 	void Awake(){
+		// Screen can't be read in a field initializer, so the factors are set here.
+		xFactor = Screen.width / 1280f;
+		yFactor = Screen.height / 800f;
 	}
 	void Start () {
         // Expects an instantiated map named "Map(Clone)" with a child "Bounds" holding a
@@ -43,13 +46,13 @@ public class FollowCamera : MonoBehaviour {
 		mapWidth = Mathf.Abs (_max.x - _min.x);
 		mapHeight = Mathf.Abs (_max.y - _min.y);
         // Largest ortho size that still fits the map width, e.g. map 60 wide at aspect 1.6 gives
-        // 0.5 * 60 / 1.6 = 18.75. A map wider than tall instead caps at half its height, so the
-        // view never shows past the top and bottom.
+        // 0.5 * 60 / 1.6 = 18.75. A map wider than tall is also capped at half its height, so the
+        // view never shows past the top and bottom either.
         maxZoom = 0.5f * (mapWidth / Camera.main.aspect);
 
         if (mapWidth > mapHeight)
         {
-            maxZoom = 0.5f * mapHeight;
+            maxZoom = Mathf.Min(maxZoom, 0.5f * mapHeight);
         }
 
         //if main camera size is greater than max size then set it to max size
@@ -131,10 +134,9 @@ public class FollowCamera : MonoBehaviour {
 					CalculateLevelBounds ();
 				}
 			}
-			// When the target is an aim marker, the touch repositions it. This reads
-			// Input.touches[0], so it relies on a touch being present even though a mouse click
-			// also enters this block.
-			if (target != null && target.name.Contains ("Aim") && IsPointerAtUI () == false) {
+			// When the target is an aim marker, the touch repositions it. A mouse click with no
+			// touch leaves it where it is.
+			if (target != null && target.name.Contains ("Aim") && IsPointerAtUI () == false && Input.touchCount > 0) {
 
 				// The first placement strips the marker's children and Animator.
 				if (target.transform.childCount > 0) {
@@ -144,9 +146,9 @@ public class FollowCamera : MonoBehaviour {
 					Destroy (target.GetComponent<Animator> ());             
 				}
 				// A zero direction makes the 2D raycast a point test at the touch's world
-				// position.
+				// position; where it hits no collider, the marker stays where it is.
 				RaycastHit2D hitTouch = Physics2D.Raycast (Camera.main.ScreenToWorldPoint(Input.touches [0].position), -Vector2.zero);
-				Vector2 pos = hitTouch.point;
+				Vector2 pos = hitTouch.collider != null ? hitTouch.point : (Vector2)target.transform.position;
 					
 				// z of -10 sets the marker's depth.
 				target.transform.position = new Vector3 (pos.x, pos.y, -10);
@@ -208,7 +210,7 @@ public class FollowCamera : MonoBehaviour {
 		camera.orthographicSize += deltaMagDiff * orthoZoomSpeed;
 		
 		//ensure it stays within the max and min tolerances
-		camera.orthographicSize = Mathf.Clamp (camera.orthographicSize, minZoom, maxZoom) - 0.001f;
+		camera.orthographicSize = Mathf.Clamp (camera.orthographicSize, minZoom, maxZoom - 0.001f);
 		
 		//zoom to where the midpoint between your touches is... 
 		camera.transform.position -= camera.transform.TransformDirection((touchZero.position + touchOne.position - screenSize) * camera.orthographicSize / screenSize.y);

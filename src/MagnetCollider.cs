@@ -56,9 +56,8 @@ public class MagnetCollider : MonoBehaviour {
 	}
 	
 	void OnTriggerExit2D(Collider2D col) {
-		// Exit tests tag "Player" while Enter and Stay test layers 9 and 10, so a layer-only match
-		// is not cleared here.
-		if(col.gameObject.tag == "Player" || col.gameObject.tag == "Mine" || col.gameObject.tag == "Keg"){
+		// Clears whatever Enter and Stay match: layers 9 and 10 as well as the tags.
+		if(col.gameObject.tag == "Player" || col.gameObject.layer == 9 || col.gameObject.layer == 10 || col.gameObject.tag == "Mine" || col.gameObject.tag == "Keg"){
 			inField = false;
 			target = null;
 		}

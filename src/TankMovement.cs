@@ -446,7 +446,7 @@ public class TankMovement : MonoBehaviour {
     void OnCollisionEnter2D(Collision2D col)
     {
         // Only the active tank freezes opponents it touches, so pushing them cannot move them.
-        // Enemy-tagged bodies are frozen until contact ends.
+        // Opponents and Enemy-tagged bodies are frozen until contact ends.
         if (col.gameObject.CompareTag("Player") && col.gameObject.GetComponent<TankMovement>().teamNumber != teamNumber && isActive)
         {
             col.gameObject.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -463,7 +463,7 @@ public class TankMovement : MonoBehaviour {
 
     void OnCollisionExit2D(Collision2D col)
     {
-        if (col.gameObject.CompareTag("Enemy"))
+        if (col.gameObject.CompareTag("Enemy") || col.gameObject.CompareTag("Player"))
         {
             col.gameObject.GetComponent<Rigidbody2D>().isKinematic = false;
         }

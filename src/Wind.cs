@@ -29,9 +29,9 @@ public class Wind : MonoBehaviour {
 
 	void OnTriggerExit2D(Collider2D other){
 		if (other.tag.Contains ("Bullet")) {
-			// Applied once as the bullet leaves the trigger, scaled down by 10. For example
-			// direction -1 with power 30 gives a push of 3 to the left.
-			other.attachedRigidbody.AddForce (windDirection * Vector2.right * windPower / 10f);
+			// Applied once, as an impulse, as the bullet leaves the trigger, scaled down by 10. For
+			// example direction -1 with power 30 gives a push of 3 to the left.
+			other.attachedRigidbody.AddForce (windDirection * Vector2.right * windPower / 10f, ForceMode2D.Impulse);
 		}
 	}
 

@@ -75,11 +75,12 @@ public class health : MonoBehaviour {
 			}
 			hpLossAnimation (dmg);
 		}
-		// At 0 only the middle digit is set. The other two slots keep whatever they showed before,
-		// and negative HP draws nothing.
+		// At 0 the bar shows "00", as a single digit does. Negative HP draws nothing.
 		if (parentHP == 0) {
 			//dead
+			digits [0].sprite = numbers [parentTankColor] [0];
 			digits [1].sprite = numbers [parentTankColor] [0];
+			digits [2].sprite = null;
 			hpLossAnimation (dmg);
 		}
 	}

@@ -54,6 +54,8 @@ public class BattleTests
         Seconds(3.1f);
         Assert.Equal(0, Alpha("MainUI/PlayerTurn"));
         Assert.Same(Tank(1, 0), Active);
+        Seconds(2);
+        Assert.DoesNotContain("-", Get<Text>("MainUI/PlayerTurn/Subtitle").text);
 
         foreach (var tank in Gm.playersList[2].tanks) tank.GetComponent<TankMovement>().HP = 0;
         Frames(2);
@@ -94,6 +96,10 @@ public class BattleTests
         Assert.Equal(x + 1.5f, tank.transform.position.x, 2);
         Assert.Equal(-1, tank.transform.localScale.x);
         Assert.False(tank.GetComponent<TankMovement>().facing);
+        Touch(tank, Tank(1, 0));
+        Assert.True(Tank(1, 0).GetComponent<Rigidbody2D>().isKinematic);
+        Touch(tank, Tank(1, 0), leave: true);
+        Assert.False(Tank(1, 0).GetComponent<Rigidbody2D>().isKinematic);
 
         Controls.moveUpON();
         Frames(30);
@@ -155,6 +161,15 @@ public class BattleTests
     }
 
     [Fact]
+    public void AFastShellThatHitsNothingRestoresTheTimeScale()
+    {
+        Local(2, 2);
+        Time.timeScale = 1.75f;
+        Miss();
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
     public void StockDropsExceptUnlimitedAndTheSelectionReturnsToWeaponZero()
     {
         Single(2);
@@ -188,6 +203,14 @@ public class BattleTests
         Assert.False(buttons.GetChild(3).GetComponent<Button>().enabled);
         Assert.True(buttons.GetChild(0).Find("inf").GetComponent<Image>().enabled);
         Assert.False(buttons.GetChild(0).Find("number1").GetComponent<Image>().enabled);
+
+        Gm.playersList[1].armory[2] = 1;
+        Land();
+        Frames(1);
+        Tap();
+        Miss();
+        WaitForTurn(1);
+        Assert.True(buttons.GetChild(2).GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -219,6 +242,8 @@ public class BattleTests
         Assert.Equal(10, explosion.GetComponent<ExplonsionCollider>().dmg);
         Trigger(explosion, Tank(1, 1).transform.Find("body"));
         Assert.Equal(0, Tank(1, 1).GetComponent<TankMovement>().HP);
+        var digits = Tank(1, 1).transform.Find("hpBar").GetComponent<health>().digits;
+        Assert.Equal(new[] { "hp_2_0", "hp_2_0", null }, digits.Take(3).Select(d => d.sprite?.name));
         Assert.Equal(0, Gm.playersList[0].shotsTarget);
     }
 
@@ -352,6 +377,19 @@ public class BattleTests
     }
 
     [Fact]
+    public void LocalGameLostOnTheShootersOwnTurnShowsTheOtherPlayerAsWinner()
+    {
+        Local(2, 2);
+        var last = Tank(0, 0);
+        Touch(Shoot(), Tank(0, 1));
+        Frames(1);
+        Trigger(Newest<ExplonsionCollider>(), last.transform.Find("body"));
+        Frames(2);
+        Assert.True(Get<Canvas>("Victory").enabled);
+        Assert.Equal("0", Get<Text>("Victory/lostTxt").text);
+    }
+
+    [Fact]
     public void VictoryOverTheComputerPaysCoinsAndXpForTheRankWindow()
     {
         Single(2, ShellsOnly);
@@ -395,6 +433,11 @@ public class BattleTests
     public void PauseStopsTimeAndEscapeAsksBeforeLeaving()
     {
         Local(2, 2);
+        Miss();
+        WaitForTurn(1);
+        Key(KeyCode.Escape);
+        Manager.HideExitDialog();
+        Assert.True(Get<CanvasGroup>("MainUI").interactable);
         Manager.PauseGame();
         Assert.True(Get<Canvas>("PauseMenu").enabled);
         Assert.Equal(0, Time.timeScale);
@@ -429,6 +472,11 @@ public class BattleTests
         Touches(new UnityEngine.Touch { position = new Vector2(500, 400), deltaPosition = new Vector2(50, 0) },
                 new UnityEngine.Touch { position = new Vector2(700, 400), deltaPosition = new Vector2(-50, 0) });
         Assert.True(camera.GetComponent<Camera>().orthographicSize > size);
+        Touches(new UnityEngine.Touch { position = new Vector2(600, 400), deltaPosition = new Vector2(500, 0) },
+                new UnityEngine.Touch { position = new Vector2(700, 400), deltaPosition = new Vector2(-500, 0) });
+        Frames(30);
+        float half = camera.GetComponent<Camera>().orthographicSize * 1.6f;
+        Assert.InRange(camera.position.x - half, -30f, 30f - 2 * half);
     }
 
     [Fact]

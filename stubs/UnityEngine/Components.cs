@@ -32,6 +32,8 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
+    public enum ForceMode2D { Force, Impulse }
+
     public class Rigidbody2D : Component
     {
         /// <summary>Unity's default fixed step, over which AddForce acts.</summary>
@@ -40,10 +42,10 @@ namespace UnityEngine
         public float gravityScale = 1, drag, mass = 1;
         public bool isKinematic, fixedAngle;
         public Vector2 centerOfMass;
-        /// <summary>A force acting over one fixed step; a kinematic body takes none.</summary>
-        public void AddForce(Vector2 force)
+        /// <summary>A force acting over one fixed step, or an impulse at once; a kinematic body takes none.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (!isKinematic) velocity += force / mass * FixedStep;
+            if (!isKinematic) velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : FixedStep);
         }
     }
 
