@@ -143,8 +143,9 @@ public class Armory : MonoBehaviour {
             // be added, never removed.
             temp.CopyTo(newWeapons, 0);
 
-            //if came new weapon
-            newWeapons[newWeapons.Length-1] = weapons[weapons.Length-1];
+            // New weapons start with their default stock.
+            for (int i = temp.Length; i < newWeapons.Length; i++)
+                newWeapons[i] = weapons[i];
 
             PlayerPrefsX.SetIntArray("weapons", newWeapons);
         }
@@ -272,8 +273,9 @@ public class Armory : MonoBehaviour {
     public void BuyWeapon()
     {
         int temp = ScoreManager.GetCoins();
-        // With too few coins nothing happens and the panel stays open.
-        if (costs[whichWeapon] * count <= temp)
+        // With too few coins, or a stock that would reach 99 (unlimited), nothing happens and the
+        // panel stays open.
+        if (costs[whichWeapon] * count <= temp && weapons[whichWeapon] + count < 99)
         {
             // SetCoins is given a negative amount to subtract the price.
             ScoreManager.SetCoins(- ( costs[whichWeapon]*count ) );

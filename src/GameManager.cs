@@ -110,8 +110,7 @@ public class GameManager : MonoBehaviour {
     public void LoadMapMulti()
     {
         int tCount = 0;
-        // Uses the larger of player and tank counts. When they are equal, Random.Range(2,3) with
-        // integers always returns 2.
+        // Uses the larger of player and tank counts, or either when they are equal.
         if (this.playersCount > Player.tanksCount)
         {
             tCount = this.playersCount;
@@ -122,7 +121,7 @@ public class GameManager : MonoBehaviour {
         }
         else
         {
-            tCount = Random.Range(2,3);
+            tCount = this.playersCount;
         }
         maps = Resources.LoadAll<GameObject>("maps/"+tCount+"/");
         int rnd = Random.Range(0, maps.Length);

@@ -29,6 +29,9 @@ public class InterstitialAdFB : MonoBehaviour
 
 	public void LoadInterstitial()
 	{
+		// An earlier ad is disposed before it is replaced.
+		if (interstitialAd != null)
+			interstitialAd.Dispose();
 		interstitialAd = new InterstitialAd(placementID);
 		interstitialAd.Register(gameObject);
 		Debug.Log("Interstitial ad created.");

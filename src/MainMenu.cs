@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using GooglePlayGames;
 
 /// <summary>
 /// Main menu: panel slide animations, tank picker for online play, matchmaking, loading animation.
@@ -47,6 +48,9 @@ public class MainMenu : MonoBehaviour {
 	public static int chosenTank;
 
 	public static bool showLoading;
+
+	// The running menu fade; a new fade stops it, so fading out and back never run together.
+	Coroutine fade;
 
 	void Awake () {
 		menu = transform.FindChild("MenuPanel").gameObject;
@@ -108,7 +112,8 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	void MenuFadeOut(){
-		StartCoroutine (fadeOut());
+		if (fade != null) StopCoroutine (fade);
+		fade = StartCoroutine (fadeOut());
 		SetBackground (false);
 	}
 	/// <summary>
@@ -129,7 +134,8 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	void MenuFadeIn(){
-		StartCoroutine (fadeIn());
+		if (fade != null) StopCoroutine (fade);
+		fade = StartCoroutine (fadeIn());
 		SetBackground (true);
 	}
 	/// <summary>
@@ -218,7 +224,7 @@ public class MainMenu : MonoBehaviour {
 	
 	/// <summary>
 	/// Lays out every model under the online backdrop, blackens the first three child images of
-	/// locked models and shows only model 0.
+	/// locked models and shows only model 0, with quick match enabled once signed in.
 	/// </summary>
 	private void initateTankPrefabs(){
 		for(int i = 0; i < tankModels.Length; i ++){
@@ -234,6 +240,7 @@ public class MainMenu : MonoBehaviour {
 		}
 		tankPrefabs [0].SetActive (true);
 		modelBack.GetComponent<Image> ().sprite = tankModelNotDissabled;
+		quick.interactable = PlayGamesPlatform.Instance.localUser.authenticated;
 
 		chosenTank = 0;
 	}

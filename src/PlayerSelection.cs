@@ -76,8 +76,8 @@ public class PlayerSelection : MonoBehaviour {
                 MIN_TANKS = MIN - 1;
                 MAX_TANKS = MIN;
                 // Leaving two players resets the tank count to 1, since a count of 3 or 4 would be
-                // above the new maximum of 2.
-                tanksCount = MIN_TANKS;
+                // above the new maximum of 2; going from 3 to 4 players keeps it.
+                tanksCount = playersCount == 3 ? MIN_TANKS : tanksCount;
                 tanksCountImage.sprite = GameManager.selectNumbers[tanksCount];
             }
         }

@@ -117,8 +117,8 @@ public class RankHandler : MonoBehaviour {
         slider.maxValue = max;
 
         // Only one rank is gained per call, and extra XP beyond the threshold is dropped because
-        // saved exp resets to 0.
-        if (actualExp >= max) {
+        // saved exp resets to 0. The last rank is never passed.
+        if (actualExp >= max && rank < ranksRes.Length - 1) {
             rank += 1;
             actRank.sprite = ranksRes[rank];
             slider.maxValue = EXP_LVL + rank * 10;

@@ -26,6 +26,12 @@ public class MenuTests
         Assert.Equal("slideOutOptions", Get<Animator>("MenuUI/Options").playing);
         Assert.True(Get<CanvasGroup>("MenuPanel").interactable);
         Assert.Equal("background_logo", Sprite("MenuUI/Background"));
+        Menu.OpenSinglePanel();
+        Frames(20);
+        Menu.CloseSinglePanel();
+        Frames(70);
+        Assert.True(Alpha("MenuPanel") >= 1);
+        Assert.True(Get<CanvasGroup>("MenuPanel").interactable);
 
         Menu.OpenMultiPanel();
         Menu.OpenOnlinePanel();
@@ -235,6 +241,11 @@ public class MenuTests
         PlayerPrefs.SetInt("newXP", 1);
         Restart();
         Assert.Equal(2, PlayerPrefs.GetInt("rank"));
+        PlayerPrefs.SetInt("rank", 35);
+        PlayerPrefs.SetInt("newXP", 500);
+        Restart();
+        Assert.Equal(35, PlayerPrefs.GetInt("rank"));
+        Assert.False(Logged("Exception"));
     }
 
     [Fact]
@@ -296,6 +307,10 @@ public class MenuTests
         Menu.ArrowLeft();
         Menu.ArrowLeft();
         Assert.Equal(4, MainMenu.chosenTank);
+        Assert.False(Get<Button>("Quick").interactable);
+        Menu.CloseOnlinePanel();
+        Menu.OpenOnlinePanel();
+        Assert.True(Get<Button>("Quick").interactable);
         Click("Achievments");
         Assert.True(Logged("PlayGames: achievements UI"));
     }

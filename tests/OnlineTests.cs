@@ -320,6 +320,16 @@ public class OnlineTests
     }
 
     [Fact]
+    public void TheOpponentLeavingBeforeTheBattleIsNoFault()
+    {
+        Matchmake(0);
+        Disconnect();
+        Frames(2);
+        Assert.False(Logged("Exception"));
+        Assert.Equal("Menu", Engine.Scene);
+    }
+
+    [Fact]
     public void PauseAndResumeShowTheSurrenderDialog()
     {
         Match(1);

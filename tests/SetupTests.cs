@@ -78,7 +78,7 @@ public class SetupTests
         Players.increment();
         Players.increment();
         Assert.Equal("select_number_4", Sprite("PlayerCount"));
-        Assert.Equal("select_number_1", Sprite("TankCount"));
+        Assert.Equal("select_number_2", Sprite("TankCount"));
         Players.incrementTank();
         Players.incrementTank();
         Players.decrement();

@@ -263,7 +263,9 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 			ShowMPStatus("Player " + participantId + " has left.");
 		}
 
-		bm.ShowSurrenderDialogForNonDC(surrender);
+		// Before the battle scene there is no battle to leave.
+		if (bm != null)
+			bm.ShowSurrenderDialogForNonDC(surrender);
 
 		Debug.Log ("coins elsessss");
 	}

@@ -225,6 +225,8 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine) => routines.Remove(routine);
+
         public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             invokes.Add((methodName, Time.time + time, repeatRate));
