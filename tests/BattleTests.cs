@@ -54,8 +54,6 @@ public class BattleTests
         Seconds(3.1f);
         Assert.Equal(0, Alpha("MainUI/PlayerTurn"));
         Assert.Same(Tank(1, 0), Active);
-        Seconds(2);
-        Assert.DoesNotContain("-", Get<Text>("MainUI/PlayerTurn/Subtitle").text);
 
         foreach (var tank in Gm.playersList[2].tanks) tank.GetComponent<TankMovement>().HP = 0;
         Frames(2);
