@@ -283,7 +283,7 @@ public class Armory : MonoBehaviour {
             UpdateWeaponButton();
             Analytics.CustomEvent("Armory", new Dictionary<string, object>
             {
-                { "Buy Weapon: " + GameManager.ammoImages[whichWeapon].name.ToString(), count }
+                { "Buy Weapon: " + GameManager.ammoImages[whichWeapon].name, count }
             });
             HideWeaponPanel(); 
             return;

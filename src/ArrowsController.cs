@@ -78,7 +78,7 @@ public class ArrowsController : MonoBehaviour {
         {
             time += Time.deltaTime;
             // Rounded to one decimal, so a send fires once time reaches 0.15 s.
-            if ((float) Math.Round((double) time,1) >= 0.2f)
+            if ((float) Math.Round(time,1) >= 0.2f)
             {
                 PlayerPosition();
                 time = 0;

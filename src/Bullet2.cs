@@ -20,7 +20,7 @@ public class Bullet2 : MonoBehaviour
     void Awake()
     {
         // The child camera is looked up in Awake because Start already reads cameraTransform.
-        camera = transform.Find("Camera").GetComponent<Camera>().GetComponent<Camera>();
+        camera = transform.Find("Camera").GetComponent<Camera>();
         cameraTransform = transform.Find("Camera").transform;
         // The main camera is disabled so that the child camera renders while the shell flies.
         GameObject.Find("MainCamera").GetComponent<Camera>().enabled = false;
@@ -70,7 +70,7 @@ public class Bullet2 : MonoBehaviour
         // This is the half view width, orthographicSize times aspect. The clamp keeps the whole
         // view within the bounds, with z fixed at -10.
         float CamWidth = camera.orthographicSize * ((float)Screen.width / (float)Screen.height);
-        cameraTransform.transform.position = new Vector3(Mathf.Clamp(cameraTransform.position.x, SubCamera.getBoundsMin().x + CamWidth, SubCamera.getBoundsMax().x - CamWidth), Mathf.Clamp(cameraTransform.position.y, SubCamera.getBoundsMin().y + camera.orthographicSize, SubCamera.getBoundsMax().y - camera.orthographicSize), -10f);
+        cameraTransform.position = new Vector3(Mathf.Clamp(cameraTransform.position.x, SubCamera.getBoundsMin().x + CamWidth, SubCamera.getBoundsMax().x - CamWidth), Mathf.Clamp(cameraTransform.position.y, SubCamera.getBoundsMin().y + camera.orthographicSize, SubCamera.getBoundsMax().y - camera.orthographicSize), -10f);
     }
     void OnDestroy()
     {

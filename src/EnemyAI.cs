@@ -272,7 +272,7 @@ public class EnemyAI : MonoBehaviour
             if (!layers.Contains(layer))
                 layers.AddLast(layer);
         }
-        int low=(int)layers.First.Value;
+        int low=layers.First.Value;
 
         if (low == 10 || low == 12 || low == 18 )
             return false;

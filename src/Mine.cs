@@ -56,7 +56,7 @@ public class Mine : MonoBehaviour{
 	}
 
 	void PlayBleep(){
-		GetComponent<AudioSource>().GetComponent<AudioSource>().Play();
+		GetComponent<AudioSource>().Play();
 	}
 	
 	void OnCollisionEnter2D(Collision2D col) {

@@ -53,10 +53,8 @@ public class Puncher : MonoBehaviour, ITool {
         Debug.LogError("parent: " + parent.transform.localScale);
         Debug.LogError("canon: " + localTransofrm.localScale);
         Debug.LogError("puncher: " + tool.transform.localScale);
-        var localScale = tool.transform.localScale;
         // Scale is forced to 1 before parenting, so the prefab's own scale is dropped.
-        localScale = Vector3.one;
-        tool.transform.localScale = localScale;
+        tool.transform.localScale = Vector3.one;
 
         animator = tool.GetComponent<Animator>();
         // Stored so barrel hits can be compared with the active tank index.

@@ -43,14 +43,14 @@ public class SinglePlayer : MonoBehaviour
     {
         gm = GameManager.getInstance;
 
-        number = ((Transform)transform.FindChild("Number")).GetComponent<Image>();
-        panel = ((Transform)transform.FindChild("Colors")).gameObject;
-        modelBack = ((Transform)transform.FindChild("Backgrn")).gameObject;
-        map = ((Transform)transform.FindChild("Map").GetChild(0)).GetComponent<Image>();
+        number = transform.FindChild("Number").GetComponent<Image>();
+        panel = transform.FindChild("Colors").gameObject;
+        modelBack = transform.FindChild("Backgrn").gameObject;
+        map = transform.FindChild("Map").GetChild(0).GetComponent<Image>();
         // Map previews live in a folder named after the tank count, so this list starts at the one
         // for MIN tanks.
         maps = Resources.LoadAll<Sprite>("maps_screen/" + MIN);
-        play = ((Transform)transform.FindChild("Play")).GetComponent<Button>();
+        play = transform.FindChild("Play").GetComponent<Button>();
 
 		// Four barrel sprite sets, indexed by WhichBarrel(); each set is then indexed by colour.
 		for (int i = 0; i < 4; i++)
@@ -95,8 +95,8 @@ public class SinglePlayer : MonoBehaviour
             int j = i;
             colors[i].onClick.AddListener(() => {
                 chosenColor = j;
-                ((Transform)MainMenu.tankPrefabs[chosenTank].transform.FindChild("Plate")).GetComponent<Image>().sprite = plates[chosenColor][0];
-                ((Transform)MainMenu.tankPrefabs[chosenTank].transform.FindChild("Barrel")).GetComponent<Image>().sprite = barrels[WhichBarrel()][chosenColor];
+                MainMenu.tankPrefabs[chosenTank].transform.FindChild("Plate").GetComponent<Image>().sprite = plates[chosenColor][0];
+                MainMenu.tankPrefabs[chosenTank].transform.FindChild("Barrel").GetComponent<Image>().sprite = barrels[WhichBarrel()][chosenColor];
             });
         }
     }
@@ -218,8 +218,8 @@ public class SinglePlayer : MonoBehaviour
             chosenTank++;
             MainMenu.tankPrefabs[chosenTank].SetActive(true);
         }
-        ((Transform)MainMenu.tankPrefabs[chosenTank].transform.FindChild("Plate")).GetComponent<Image>().sprite = plates[chosenColor][0];
-        ((Transform)MainMenu.tankPrefabs[chosenTank].transform.FindChild("Barrel")).GetComponent<Image>().sprite = barrels[WhichBarrel()][chosenColor];
+        MainMenu.tankPrefabs[chosenTank].transform.FindChild("Plate").GetComponent<Image>().sprite = plates[chosenColor][0];
+        MainMenu.tankPrefabs[chosenTank].transform.FindChild("Barrel").GetComponent<Image>().sprite = barrels[WhichBarrel()][chosenColor];
         SetTankModelBackGround(chosenTank);
     }
 
@@ -241,8 +241,8 @@ public class SinglePlayer : MonoBehaviour
             chosenTank--;
             MainMenu.tankPrefabs[chosenTank].SetActive(true);
         }
-        ((Transform)MainMenu.tankPrefabs[chosenTank].transform.FindChild("Plate")).GetComponent<Image>().sprite = plates[chosenColor][0];
-        ((Transform)MainMenu.tankPrefabs[chosenTank].transform.FindChild("Barrel")).GetComponent<Image>().sprite = barrels[WhichBarrel()][chosenColor];
+        MainMenu.tankPrefabs[chosenTank].transform.FindChild("Plate").GetComponent<Image>().sprite = plates[chosenColor][0];
+        MainMenu.tankPrefabs[chosenTank].transform.FindChild("Barrel").GetComponent<Image>().sprite = barrels[WhichBarrel()][chosenColor];
         SetTankModelBackGround(chosenTank);
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -115,9 +114,9 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 	void addColorsListener(){								//adds listeners for the colors buttons.
 															//this is purely for changing the image shown
 		for (int i = 0; i < colorBtns.Length; i++) {
-			// This is the same as i, but keeping it in a fresh local means each listener holds its
-			// own index rather than sharing the loop variable.
-			int btnIndex = Array.IndexOf (colorBtns, colorBtns [i]);
+			// A fresh local per pass, so each listener holds its own index rather than sharing the
+			// loop variable.
+			int btnIndex = i;
 			colorBtns [i].onClick.AddListener (delegate {								//chng barrel and plate images
 				tankPrefabs [chosenTank].transform.FindChild ("Plate").GetComponent<Image> ().sprite = plates [btnIndex] [0];
 				tankPrefabs [chosenTank].transform.FindChild ("Barrel").GetComponent<Image> ().sprite = barrels [WhichBarrel()] [btnIndex];
@@ -217,7 +216,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 		
 		// Clones the preview object, including whatever sprites it has at this moment. The sprites
 		// are set again just below so the clone shows the chosen colour.
-		GameObject newTankPrefab = (GameObject)Instantiate (tankPrefabs [chosenTank], panel.transform.GetChild (player).transform.FindChild ("Button").transform.position, Quaternion.identity)
+		GameObject newTankPrefab = Instantiate (tankPrefabs [chosenTank], panel.transform.GetChild (player).transform.FindChild ("Button").transform.position, Quaternion.identity)
 																			as GameObject;									//instantiate the new tank GameObject
 		newTankPrefab.transform.FindChild("Plate").GetComponent<Image>().sprite = plates [chosenColor] [0];						//updates images
 		newTankPrefab.transform.FindChild("Barrel").GetComponent<Image>().sprite = barrels [WhichBarrel()] [chosenColor];

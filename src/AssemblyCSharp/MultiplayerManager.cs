@@ -304,7 +304,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		{
 			ShowMPStatus ("R SPAWNS");
 			for (int s = 1; s < data.Length; s++) {
-				MultiplayerManager.spawns.Add ((int)data[s]);
+				MultiplayerManager.spawns.Add (data[s]);
 			}
 		}
 
