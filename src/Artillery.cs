@@ -57,7 +57,7 @@ public class Artillery : MonoBehaviour {
         yield return new WaitForSeconds(1.2f);
 
         // Rockets start at the cloud spawner's height above the aim x.
-        Vector3 pos = new Vector3(spawnPos.x, GameObject.FindObjectOfType<CloudSpawner>().gameObject.transform.position.y, spawnPos.z);
+        Vector3 pos = new Vector3(spawnPos.x, GameObject.FindObjectOfType<CloudSpawner>().transform.position.y, spawnPos.z);
         // Adds a new MultiRocket on every call.
         MultiRocket mr = gameObject.AddComponent<MultiRocket>();
         mr.camera = camera;

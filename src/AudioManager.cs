@@ -148,7 +148,7 @@ public class AudioManager : MonoBehaviour {
     public void PlayAirstike()
     {
         // Moves the source to the artillery; this throws if no Artillery is in the scene.
-        transform.position = GameObject.FindObjectOfType<Artillery>().gameObject.transform.position;
+        transform.position = GameObject.FindObjectOfType<Artillery>().transform.position;
         audi.clip = airstrike;
         shouldPlay();
     }

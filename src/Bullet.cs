@@ -31,7 +31,7 @@ public class Bullet : MonoBehaviour
         // the bounds.
         camera.orthographicSize = 8f;
         isFollowing = true;
-        cameraTransform = camera.gameObject.transform;
+        cameraTransform = camera.transform;
         cameraPosition = cameraTransform.position;
         toFollow = transform;
         cameraRot = cameraTransform.localEulerAngles;

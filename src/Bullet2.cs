@@ -21,7 +21,7 @@ public class Bullet2 : MonoBehaviour
     {
         // The child camera is looked up in Awake because Start already reads cameraTransform.
         camera = transform.Find("Camera").GetComponent<Camera>();
-        cameraTransform = transform.Find("Camera").transform;
+        cameraTransform = transform.Find("Camera");
         // The main camera is disabled so that the child camera renders while the shell flies.
         GameObject.Find("MainCamera").GetComponent<Camera>().enabled = false;
 

@@ -51,7 +51,7 @@ public class EnemyAI : MonoBehaviour
 		bm = FindObjectOfType<BattleManager>();
 		weapons=new int[6]{0,1,2,3,4,5};
 
-        canon = transform.FindChild("canon").transform;
+        canon = transform.FindChild("canon");
         GetComponent<Rigidbody2D>().centerOfMass = new Vector3(0, -1, 0);
 		hpBar = transform.FindChild ("hpBar");
 		plate=transform.FindChild ("plate").gameObject;
@@ -255,11 +255,11 @@ public class EnemyAI : MonoBehaviour
     /// </summary>
     bool RaycastPath()
     {
-		Vector3 direction = target.position - canon.transform.GetChild(0).transform.position;
+		Vector3 direction = target.position - canon.GetChild(0).position;
         Debug.DrawRay(
-		canon.transform.GetChild(0).transform.position,
+		canon.GetChild(0).position,
             direction, Color.red, 100);
-		RaycastHit2D[] hit = Physics2D.RaycastAll(canon.transform.GetChild(0).transform.position, direction, direction.magnitude);
+		RaycastHit2D[] hit = Physics2D.RaycastAll(canon.GetChild(0).position, direction, direction.magnitude);
 
 		LinkedList<int> layers = new LinkedList<int>();
 		int layer;

@@ -38,7 +38,7 @@ public class FollowCamera : MonoBehaviour {
 	void Start () {
         // Expects an instantiated map named "Map(Clone)" with a child "Bounds" holding a
         // BoxCollider2D; all camera clamping below uses that collider's world-space rectangle.
-        Bounds = GameObject.Find("Map(Clone)").transform.FindChild("Bounds").gameObject.GetComponent<BoxCollider2D>();
+        Bounds = GameObject.Find("Map(Clone)").transform.FindChild("Bounds").GetComponent<BoxCollider2D>();
 		camera = Camera.main;
 
         _min = Bounds.bounds.min;

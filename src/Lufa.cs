@@ -52,9 +52,9 @@ public class Lufa : MonoBehaviour {
             mm = MultiplayerManager.getInstance;
         }
         bm = GameObject.Find ("BattleManager").GetComponent<BattleManager> ();
-		parent = this.transform.root.gameObject.transform;
+		parent = this.transform.root;
 		spawn = this.transform.FindChild ("bulletSpawn").position;
-		crosshair =this.transform.FindChild("crosshair").transform;
+		crosshair =this.transform.FindChild("crosshair");
 		shotAnimator = this.transform.FindChild ("bulletSpawn").GetComponent<Animator> ();
 		anim = this.transform.FindChild ("bulletSpawn").GetComponent<Animation> ();
 		shotSound = GetComponent<AudioSource> ();
@@ -71,8 +71,8 @@ public class Lufa : MonoBehaviour {
 	void Update () {
         //taking parts
 		spawn = this.transform.FindChild ("bulletSpawn").position;
-		crosshair =this.transform.FindChild("crosshair").transform;
-		parent = this.transform.root.gameObject.transform;
+		crosshair =this.transform.FindChild("crosshair");
+		parent = this.transform.root;
 
 		// localEulerAngles.z wraps to 0..360, so the barrel range spans the wrap: it rises while
 		// below 90 or at 330 and above, and lowers while above 331 or below 91.
@@ -293,7 +293,7 @@ public class Lufa : MonoBehaviour {
         int t = Mathf.RoundToInt(tt);
         if (t <= 7)
         {
-            shotLvls[t].GetComponent<Image>().enabled = true;
+            shotLvls[t].enabled = true;
         }
  
     }
@@ -303,7 +303,7 @@ public class Lufa : MonoBehaviour {
         // Starts at 1, so bar 0 stays lit.
         for (int i = 1; i < shotLvls.Length; i++)
         {
-            shotLvls[i].GetComponent<Image>().enabled = false;
+            shotLvls[i].enabled = false;
         }
     }
 

@@ -40,7 +40,7 @@ public class Magnet : MonoBehaviour, ITool {
 
 	public GameObject InitalizeMagnet(GameObject parent, int index)
 	{
-		Transform parentRoot = parent.transform.FindChild("canon").Find("bulletSpawn").transform;
+		Transform parentRoot = parent.transform.FindChild("canon").Find("bulletSpawn");
 		
 		// Parented to the spawn point so it follows the barrel; the x scale is multiplied by the
 		// tank's so a tank facing left (scale.x = -1) mirrors the magnet.

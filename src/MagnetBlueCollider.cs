@@ -29,7 +29,7 @@ public class MagnetBlueCollider: MonoBehaviour {
 			target.GetComponent<Rigidbody2D>().isKinematic = false;
 			// One-shot push of 20 units/s along -root scale.x; move is reset afterwards so it
 			// fires once per useMagnetForce(true).
-			target.GetComponent<Rigidbody2D>().velocity =   -transform.root.transform.localScale.x * Vector2.right * fComponent;
+			target.GetComponent<Rigidbody2D>().velocity =   -transform.root.localScale.x * Vector2.right * fComponent;
 			move = false;
 		}
 	}

@@ -28,7 +28,7 @@ public class MagnetCollider : MonoBehaviour {
 			float fComponent = 100f;
 
 			target.GetComponent<Rigidbody2D>().isKinematic = false;
-			target.GetComponent<Rigidbody2D>().velocity = transform.root.transform.localScale.x * Vector2.right * 25f;
+			target.GetComponent<Rigidbody2D>().velocity = transform.root.localScale.x * Vector2.right * 25f;
 			move = false;
 		}
 	}

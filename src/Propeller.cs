@@ -54,7 +54,7 @@ public class Propeller : MonoBehaviour, ITool {
     }
 
     public GameObject InitalizePropeller(GameObject parent, int index) {
-        Transform localTransofrm = parent.transform.FindChild("tools").transform;
+        Transform localTransofrm = parent.transform.FindChild("tools");
         // The tank's rotation is used so the tool spawns turned the same way as the tank.
         Quaternion scale = parent.transform.localRotation;
 

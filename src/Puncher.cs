@@ -46,7 +46,7 @@ public class Puncher : MonoBehaviour, ITool {
     }
 
     public GameObject InitalizePuncher(GameObject parent, int index) {
-        Transform localTransofrm = parent.transform.FindChild("canon").transform;
+        Transform localTransofrm = parent.transform.FindChild("canon");
 
         tool = new GameObject();
         tool = Instantiate(BattleManager.ammoPrefabs[index], localTransofrm.position, localTransofrm.rotation) as GameObject;
@@ -87,7 +87,7 @@ public class Puncher : MonoBehaviour, ITool {
                 col.gameObject.GetComponent<Rigidbody2D>().isKinematic = false;
                 // The root's x scale sign, taken as the tank's facing, sets the push direction;
                 // with scale 1 the force is 5000 to the right.
-                col.gameObject.GetComponent<Rigidbody2D>().AddForce(transform.root.transform.localScale.x * Vector2.right * 5000);
+                col.gameObject.GetComponent<Rigidbody2D>().AddForce(transform.root.localScale.x * Vector2.right * 5000);
                 // Cleared right away so one punch pushes only once, even though OnCollisionStay2D
                 // repeats every frame.
                 animationStarted = false;

@@ -33,7 +33,7 @@ public class SubCamera : MonoBehaviour
 
     // Use this for initialization
     void Start () {
-        Bounds = GameObject.Find("Map(Clone)").transform.FindChild("Bounds").gameObject.GetComponent<BoxCollider2D>();
+        Bounds = GameObject.Find("Map(Clone)").transform.FindChild("Bounds").GetComponent<BoxCollider2D>();
         min = Bounds.bounds.min;
         max = Bounds.bounds.max;
         time = 0;
@@ -89,7 +89,7 @@ public class SubCamera : MonoBehaviour
         // a 16:9 screen gives a half-width of about 8.9.
         float vertExtent = GetComponent<Camera>().orthographicSize;
         float horzExtent = vertExtent * Screen.width / Screen.height;
-        GetComponent<Camera>().transform.position = new Vector3(
+        transform.position = new Vector3(
         Mathf.Clamp(transform.position.x, min.x + horzExtent, max.x - horzExtent),
         Mathf.Clamp(transform.position.y, min.y + GetComponent<Camera>().orthographicSize, max.y - GetComponent<Camera>().orthographicSize),
         -10f);

@@ -50,7 +50,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 		tankPrefabs = new GameObject[tankModels.Length];									//initialize the new GameObjects array
 		// The button order from GetComponentsInChildren is the colour index used everywhere else,
 		// so reordering the buttons changes which sprites each one shows.
-		colorBtns = canvas.transform.FindChild("ColorSelect").gameObject.GetComponentsInChildren<Button>();		//contains all the coloros buttons
+		colorBtns = canvas.transform.FindChild("ColorSelect").GetComponentsInChildren<Button>();		//contains all the coloros buttons
 		activeColor = new bool[colorBtns.Length];															//sets the arrays size acording to the colors buttons
 		OkButton = GameObject.Find("OkButton").GetComponent<Button>();										//gets reference to the Ok Button
 
@@ -216,7 +216,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 		
 		// Clones the preview object, including whatever sprites it has at this moment. The sprites
 		// are set again just below so the clone shows the chosen colour.
-		GameObject newTankPrefab = Instantiate (tankPrefabs [chosenTank], panel.transform.GetChild (player).transform.FindChild ("Button").transform.position, Quaternion.identity)
+		GameObject newTankPrefab = Instantiate (tankPrefabs [chosenTank], panel.transform.GetChild (player).FindChild ("Button").position, Quaternion.identity)
 																			as GameObject;									//instantiate the new tank GameObject
 		newTankPrefab.transform.FindChild("Plate").GetComponent<Image>().sprite = plates [chosenColor] [0];						//updates images
 		newTankPrefab.transform.FindChild("Barrel").GetComponent<Image>().sprite = barrels [WhichBarrel()] [chosenColor];
@@ -228,15 +228,15 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 
 		// worldPositionStays is false here, so the world position is set again after the scale
 		// change.
-		newTankPrefab.transform.SetParent (panel.transform.GetChild (player).transform, false);									//instantiate the tank as a child of the relavant player panel
+		newTankPrefab.transform.SetParent (panel.transform.GetChild (player), false);									//instantiate the tank as a child of the relavant player panel
 
 		newTankPrefab.transform.localScale = new Vector3 (0.018f, 0.018f, 1);								
-		float textPosition = panel.transform.GetChild (player).transform.FindChild ("Text").transform.position.y;
-		float playerXBtn = panel.transform.GetChild (player).transform.FindChild ("Button").transform.position.x;			//sets its position
+		float textPosition = panel.transform.GetChild (player).FindChild ("Text").position.y;
+		float playerXBtn = panel.transform.GetChild (player).FindChild ("Button").position.x;			//sets its position
 		newTankPrefab.transform.position = new Vector3(playerXBtn,textPosition,newTankPrefab.transform.position.z);
 	
-		panel.transform.GetChild (player).transform.FindChild ("Button").gameObject.SetActive (false);						//disable the relevant choose tank button
-		panel.transform.GetChild (player).transform.FindChild ("CancelModel").gameObject.SetActive (true);					//unlock the cancel tank button										
+		panel.transform.GetChild (player).FindChild ("Button").gameObject.SetActive (false);						//disable the relevant choose tank button
+		panel.transform.GetChild (player).FindChild ("CancelModel").gameObject.SetActive (true);					//unlock the cancel tank button										
 		
 		// The cancel listener runs later, after player may have changed for another panel, so it
 		// captures its own copy of the index.
@@ -244,18 +244,18 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 
 		// Removes the old listener first so each apply leaves exactly one cancel handler, and a
 		// single cancel does not decrement the ready count more than once.
-		panel.transform.GetChild (player).transform.FindChild ("CancelModel").GetComponent<Button>().onClick.RemoveAllListeners ();
-		panel.transform.GetChild (player).transform.FindChild ("CancelModel").GetComponent<Button> ().onClick.AddListener (delegate {
+		panel.transform.GetChild (player).FindChild ("CancelModel").GetComponent<Button>().onClick.RemoveAllListeners ();
+		panel.transform.GetChild (player).FindChild ("CancelModel").GetComponent<Button> ().onClick.AddListener (delegate {
 
 			// Assumes the applied tank is still the last child of the player's panel, since
 			// SetParent appends it at the end.
-			Destroy(panel.transform.GetChild (p).transform.GetChild(panel.transform.GetChild (p).childCount - 1).gameObject);			//destroy the created tank
-			panel.transform.GetChild (p).transform.FindChild ("Button").gameObject.SetActive (true);							//unlock the choose tank button
+			Destroy(panel.transform.GetChild (p).GetChild(panel.transform.GetChild (p).childCount - 1).gameObject);			//destroy the created tank
+			panel.transform.GetChild (p).FindChild ("Button").gameObject.SetActive (true);							//unlock the choose tank button
 			canvas2.GetComponent<PlayerSelection>().DecRdyPlayers();															//updates number of unready players
-			panel.transform.GetChild (p).transform.FindChild ("CancelModel").gameObject.SetActive (false);						//lock the cancel tank button
+			panel.transform.GetChild (p).FindChild ("CancelModel").gameObject.SetActive (false);						//lock the cancel tank button
 			// Reads the colour from the player record when the button is clicked, so it frees
 			// whatever colour is stored for that player at that moment.
-			colorBtns[gm.playersList[p].chosenColor].GetComponent<Button>().interactable = true;								//enables the current color selection
+			colorBtns[gm.playersList[p].chosenColor].interactable = true;								//enables the current color selection
 			activeColor [gm.playersList [p].chosenColor] = true;																//sets the availability of the color to true
 
 			SetAvailableColor();																								//updates the preview tank image
@@ -264,7 +264,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 		canvas2.GetComponent<PlayerSelection>().IncRdyPlayers();															//updates number of  ready players
 		// The colour is locked only after the player record has stored it, and then the preview
 		// moves on to the next free colour.
-		colorBtns [chosenColor].GetComponent<Button> ().interactable = false;												//disables the current used color selection
+		colorBtns [chosenColor].interactable = false;												//disables the current used color selection
 		activeColor [chosenColor] = false;																					//sets the availability of the color to false
 		SetAvailableColor ();																								//updates the preview tank image
 
@@ -280,7 +280,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 	public void ClearColors(){								//for debug purposes, resets the colors availability
 		for (int i = 0; i < activeColor.Length; i++) {
 			activeColor [i] = true;								//sets all to availble
-			colorBtns [i].GetComponent<Button> ().interactable = true;
+			colorBtns [i].interactable = true;
 			// Called on every pass, so the preview ends up on colour 0 once the loop is done.
 			SetAvailableColor ();
 		}

@@ -788,7 +788,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		quickGame.interactable = false;
 		invitieBtn.interactable = false;
 
-		connecting = GameObject.Find ("Connecting").gameObject;
+		connecting = GameObject.Find ("Connecting");
 
 		achivs.onClick.AddListener (() => {
 			PlayGamesPlatform.Instance.ShowAchievementsUI();
