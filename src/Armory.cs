@@ -325,7 +325,7 @@ public class Armory : MonoBehaviour {
         cg.blocksRaycasts = false;
         cg.interactable = false;
         // Resets the selection to 1 so every panel opening starts at the minimum.
-        count = 1;
+        count = MIN;
         toBuy.sprite = GameManager.selectNumbers[count];
         weaponPanel.transform.FindChild("Buy").GetComponent<Button>().interactable = true;
         weaponPanel.transform.FindChild("Left").GetComponent<Button>().interactable = true;

@@ -344,8 +344,8 @@ public class EnemyAI : MonoBehaviour
 
 		Vector3 targetDir = target.position - transform.position;
 
-		float minAngle =57.29578f*Mathf.Asin(grav*Mathf.Abs(targetDir.x)/(power*power))/2;
-		float maxAngle = 57.29578f*Mathf.Asin(grav*Mathf.Abs(targetDir.x)/(velo*velo))/2;
+		float minAngle =Mathf.Rad2Deg*Mathf.Asin(grav*Mathf.Abs(targetDir.x)/(power*power))/2;
+		float maxAngle = Mathf.Rad2Deg*Mathf.Asin(grav*Mathf.Abs(targetDir.x)/(velo*velo))/2;
 	}
 
     /// <summary>

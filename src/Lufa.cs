@@ -291,7 +291,7 @@ public class Lufa : MonoBehaviour {
         // lights bars 0..7, and shotLvls needs at least 8 entries.
         tt += Time.deltaTime + 0.05f;
         int t = Mathf.RoundToInt(tt);
-        if (t <= 7)
+        if (t <= maxPower)
         {
             shotLvls[t].enabled = true;
         }

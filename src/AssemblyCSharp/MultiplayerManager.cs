@@ -285,9 +285,9 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
         //PULSE OF MULTIPLAYER
-		if (data[0] == 80 && data.Length >= 2)
+		if (data[0] == 'P' && data.Length >= 2)
 		{
-			if (data [1] == 73) {
+			if (data [1] == 'I') {
 				//Ping received
 				SendPong();
 			} else {
@@ -300,7 +300,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 
 		//MAP AND SPAWNS
 		//Spawns
-		if (data[0] == 83)
+		if (data[0] == 'S')
 		{
 			ShowMPStatus ("R SPAWNS");
 			for (int s = 1; s < data.Length; s++) {
@@ -309,7 +309,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
 		//Ready
-		if (data[0] == 82 && data.Length >= 2)
+		if (data[0] == 'R' && data.Length >= 2)
 		{
 			ShowMPStatus ("R READY");
 			participants = GetAllPlayers ();
@@ -331,7 +331,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
 		//Load map
-		if (data[0] == 76 && data.Length >= 2 && data [1] < gm.maps.Length) {
+		if (data[0] == 'L' && data.Length >= 2 && data [1] < gm.maps.Length) {
 			gm.SetMapMP (data [1]);
 			ShowMPStatus ("R MAP");
 		}
@@ -339,9 +339,9 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 
 		//GAME START
 		//timer implementation
-		if (data[0] == 71 && data.Length >= 2)
+		if (data[0] == 'G' && data.Length >= 2)
 		{
-			if (data [1] == 82) {
+			if (data [1] == 'R') {
 				//Ready to start
 				bm.oppLanded = true;
 
@@ -353,12 +353,12 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 			}
 
 			//Start server countdown
-			if (data [1] == 84) {
+			if (data [1] == 'T') {
 				bm.isCounting = true;
 			}
 
 			//Game on
-			if (data [1] == 71) {
+			if (data [1] == 'G') {
 				bm.StartGame ();
 			}
 		}
@@ -366,7 +366,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		//MAIN ACTION OF GAME
 
 		//Player move
-		if (data [0] == 86 && data.Length >= 8) {
+		if (data [0] == 'V' && data.Length >= 8) {
 			tank = bm.getActiveTank ();
 
 			float dist = BitConverter.ToSingle (data, 4);
@@ -388,7 +388,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
 		//Barrel move
-		if (data [0] == 66 && data.Length >= 3) {
+		if (data [0] == 'B' && data.Length >= 3) {
 			tank = bm.getActiveTank ();
 
 			if (data [2] == 1) {
@@ -402,7 +402,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
 		//Shoot
-		if (data [0] == 72 && data.Length >= 6) {
+		if (data [0] == 'H' && data.Length >= 6) {
 			tank = bm.getActiveTank ();
 
 			float power = BitConverter.ToSingle (data, 2);
@@ -411,34 +411,34 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
 		//Surrender
-		if (data [0] == 88) {
+		if (data [0] == 'X') {
 			surrender = true;
 		}
 
 		//Fly
-		if (data [0] == 70 && data.Length >= 2) {
-			if (data [1] == 79) {
+		if (data [0] == 'F' && data.Length >= 2) {
+			if (data [1] == 'O') {
 			}
 
-			if (data [1] == 70) {
+			if (data [1] == 'F') {
 			}
 		}
 
 		//WIND
-		if (data [0] == 87 && data.Length >= 2) {
+		if (data [0] == 'W' && data.Length >= 2) {
 			ShowMPStatus ("R wind: " + data[1]);
 			bm.wlvl = data [1];
 			bm.GenerateWindMP (true);
 		}
 
 		//POWERUP
-		if (data [0] == 85 && data.Length >= 8) {
+		if (data [0] == 'U' && data.Length >= 8) {
 			float px = BitConverter.ToSingle (data, 4);
 			bm.SpawnPowerUpMP (data [1], data [2], data [3], px);
 		}
 
 		//BACK TO TIMER
-		if (data [0] == 84) {
+		if (data [0] == 'T') {
 
 			if (BattleManager.turn != myPos) {
 				tank = bm.getActiveTank ();
@@ -448,7 +448,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		}
 
 		//Aim arty
-		if (data [0] == 65 && data.Length >= 5) {
+		if (data [0] == 'A' && data.Length >= 5) {
 			float dist = BitConverter.ToSingle (data, 1);
 			aimPos = new Vector3 (dist, 0);
 		}
