@@ -1249,7 +1249,7 @@ public class BattleManager : MonoBehaviour
 	}
 
 		
-	private void ShowShowSurrenderDialog()
+	private void ShowSurrenderDialog()
 	{
 		GameControllersActive (true);
 		dcGamePanel.GetComponent<CanvasGroup> ().alpha = 1f;
@@ -1258,14 +1258,14 @@ public class BattleManager : MonoBehaviour
 		dcGamePanel.GetComponent<CanvasGroup> ().ignoreParentGroups = true;
 	}
 
-	public void ShowShowSurrenderDialogForDC()
+	public void ShowSurrenderDialogForDC()
 	{
 		dcGamePanel.transform.GetChild (1).GetComponent<Text> ().text = "Sorry, but you left the game !";
 		dcGamePanel.transform.GetChild (0).GetComponent<Button> ().onClick.RemoveAllListeners ();
 		dcGamePanel.transform.GetChild (0).GetComponent<Button> ().onClick.AddListener (() => {
 			LeaveToMultiMenu();
 		});
-		ShowShowSurrenderDialog ();
+		ShowSurrenderDialog ();
 	}
 
 	public void ShowSurrenderDialogForNonDC(bool isSurrender)
@@ -1290,7 +1290,7 @@ public class BattleManager : MonoBehaviour
 					LeaveToMultiMenu ();
 				});
 			}
-			ShowShowSurrenderDialog ();
+			ShowSurrenderDialog ();
 		}
 	}
 

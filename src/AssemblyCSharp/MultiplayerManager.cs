@@ -829,7 +829,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 			Time.timeScale = 1;
 
 			if (BattleManager.isMP) {
-				bm.ShowShowSurrenderDialogForDC ();
+				bm.ShowSurrenderDialogForDC ();
 			}
 		}
 	}
