@@ -18,7 +18,7 @@ public class ArrowsController : MonoBehaviour {
     private bool isBarrel;
     private float angle;
 
-    private int dir,vert;
+    private int dir,horizontal;
 
     public bool btnDown
     {
@@ -95,14 +95,14 @@ public class ArrowsController : MonoBehaviour {
     public void PlayerPosition()
     {
         Vector3 pos = player.transform.position;
-        mm.SendMyPosition(dir, pos.x, pos.y, fly,vert);
+        mm.SendMyPosition(dir, pos.x, pos.y, fly,horizontal);
     }
    
     public void moveRightON()
     {
 
-        // dir 1 is right and 2 left; vert 1 marks horizontal movement.
-        if (isMP) { btnDown = true;dir = 1;vert = 1; }
+        // dir 1 is right and 2 left; horizontal 1 marks horizontal movement.
+        if (isMP) { btnDown = true;dir = 1;horizontal = 1; }
         player.GetComponent<TankMovement>().rightArrowOn();
         stopPlayerIndicate();
     }
@@ -125,7 +125,7 @@ public class ArrowsController : MonoBehaviour {
     {
         
         player.GetComponent<TankMovement>().leftArrowOn();
-        if (isMP) { btnDown = true;dir = 2; vert = 1; }
+        if (isMP) { btnDown = true;dir = 2; horizontal = 1; }
         stopPlayerIndicate();
     }
 
@@ -154,9 +154,9 @@ public class ArrowsController : MonoBehaviour {
 
         if (isMP)
         {
-            // vert 0 marks vertical input; isShot stops the periodic position sends while the
+            // horizontal 0 marks vertical input; isShot stops the periodic position sends while the
             // barrel or height changes.
-            btnDown = true; isShot = true; isBarrel = true; dir = 1; vert = 0;
+            btnDown = true; isShot = true; isBarrel = true; dir = 1; horizontal = 0;
         }
     }
 
@@ -203,7 +203,7 @@ public class ArrowsController : MonoBehaviour {
         
         if (isMP)
         {
-            btnDown = true; isShot = true;isBarrel = true;dir = 2;vert = 0;
+            btnDown = true; isShot = true;isBarrel = true;dir = 2;horizontal = 0;
         }
     }
 

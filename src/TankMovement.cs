@@ -37,7 +37,7 @@ public class TankMovement : MonoBehaviour {
     /// True during horizontal input. When false while flying, h is read as vertical thrust in
     /// multiplayer.
     /// </summary>
-    private bool veriticalMove;
+    private bool horizontalMove;
     public bool canHurt = true;
     public bool isActive;
     public bool shouldMove = true;
@@ -90,7 +90,7 @@ public class TankMovement : MonoBehaviour {
         GetComponent<Rigidbody2D>().mass = 5;
         h = 0;
         fly = false;
-        veriticalMove = false;
+        horizontalMove = false;
     }
 
     void Update()
@@ -119,12 +119,12 @@ public class TankMovement : MonoBehaviour {
 
             // Flipping is done only on horizontal input. The hp bar digits are detached first so
             // the negative x scale does not mirror them, and Flip reattaches them.
-            if (h > 0 && !facing && veriticalMove)
+            if (h > 0 && !facing && horizontalMove)
             {
                 hpBar.DetachChildren();
                 Flip();
             }
-            else if (h < 0 && facing && veriticalMove)
+            else if (h < 0 && facing && horizontalMove)
             {
                 hpBar.DetachChildren();
                 Flip();
@@ -158,7 +158,7 @@ public class TankMovement : MonoBehaviour {
         posy = (float) Math.Round((transform.position.y), 1);
 
         bool compared;
-        if (fly && !veriticalMove)
+        if (fly && !horizontalMove)
         {
             compared = ComparePosition(posy, y);
         }
@@ -167,7 +167,7 @@ public class TankMovement : MonoBehaviour {
             compared = ComparePosition(posx, x);
         }
 
-        mm.ShowMPStatus("mm compared: " + compared + " fly: " + fly + " vert: " + veriticalMove);
+        mm.ShowMPStatus("mm compared: " + compared + " fly: " + fly + " vert: " + horizontalMove);
 
         if (BattleManager.turn != MultiplayerManager.myPos && compared)
         {
@@ -181,7 +181,7 @@ public class TankMovement : MonoBehaviour {
         else
         {
             // While flying, the gravity scale is inverted by h, so h = 1 makes the tank rise.
-            if (fly && !veriticalMove)
+            if (fly && !horizontalMove)
             {
                 gameObject.transform.GetComponent<Rigidbody2D>().gravityScale = -1f * h;
                 mm.ShowMPStatus("gravity: " + gameObject.transform.GetComponent<Rigidbody2D>().gravityScale);
@@ -236,7 +236,7 @@ public class TankMovement : MonoBehaviour {
         {
             am.PlayTankMove();
         }
-        veriticalMove = true;
+        horizontalMove = true;
         h = 1;
     }
 
@@ -246,7 +246,7 @@ public class TankMovement : MonoBehaviour {
         {
             am.Stop();
         }
-        veriticalMove = false;
+        horizontalMove = false;
         h = 0;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
     }
@@ -257,7 +257,7 @@ public class TankMovement : MonoBehaviour {
         {
             am.PlayTankMove();
         }
-        veriticalMove = true;
+        horizontalMove = true;
         h = -1;
     }
 
@@ -267,7 +267,7 @@ public class TankMovement : MonoBehaviour {
         {
             am.Stop();
         }
-        veriticalMove = false;
+        horizontalMove = false;
         h = 0;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
     }
@@ -278,7 +278,7 @@ public class TankMovement : MonoBehaviour {
         {
             am.Stop();
         }
-        veriticalMove = false;
+        horizontalMove = false;
         h = 0;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
     }
@@ -294,7 +294,7 @@ public class TankMovement : MonoBehaviour {
         }
         h = 0;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        if (fly && !veriticalMove)
+        if (fly && !horizontalMove)
         {
             gameObject.transform.GetComponent<Rigidbody2D>().gravityScale = 0f;
         }
@@ -303,7 +303,7 @@ public class TankMovement : MonoBehaviour {
 
     /// <summary>
     /// Takes the front queued move once, until the target is reached and shouldMove is set again. A
-    /// flying move with vertical 0 targets y; any other move targets x.
+    /// flying move with horizontal 0 targets y; any other move targets x.
     /// </summary>
     public void MakeMove()
     {
@@ -311,17 +311,17 @@ public class TankMovement : MonoBehaviour {
         {
             MultiplayerManager.Move m = mm.moves.First.Value;
             h = m.dir;
-            if (fly && m.vertical == 0)
+            if (fly && m.horizontal == 0)
             {
                 y = (float)Math.Round((m.x), 1);
-                veriticalMove = false;
-                mm.ShowMPStatus("mm Move: " + m.x + " vert: " + veriticalMove);
+                horizontalMove = false;
+                mm.ShowMPStatus("mm Move: " + m.x + " vert: " + horizontalMove);
             }
             else
             {
                 x = (float)Math.Round((m.x), 1);
-                veriticalMove = true;
-                mm.ShowMPStatus("mm Move: " + m.x + " vert: " + veriticalMove);
+                horizontalMove = true;
+                mm.ShowMPStatus("mm Move: " + m.x + " vert: " + horizontalMove);
             }
             shouldMove = false;
         }

@@ -72,18 +72,18 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		public int dir;
 		public float x;
 		public float y;
-		public int vertical;
+		public int horizontal;
 
 		public Move()
 		{
 			
 		}
 
-		public Move(int _dir, float _x, int _vertical)
+		public Move(int _dir, float _x, int _horizontal)
 		{
 			dir = _dir;
 			x = _x;
-			vertical = _vertical;
+			horizontal = _horizontal;
 		}
 	}
 		
@@ -534,8 +534,8 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 
 	//Action
 
-    //If agr vertical == 1 then it's vertical
-	public void SendMyPosition(int move, float x, float y, bool isFly, int vertical)
+    //If arg horizontal == 1 then it's horizontal
+	public void SendMyPosition(int move, float x, float y, bool isFly, int horizontal)
 	{
 		// Rounded to one decimal, so 2.46 goes out as 2.5; the sign travels in its own byte and
 		// the magnitude is sent.
@@ -558,8 +558,8 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 
 		byte[] data;
 
-		// A horizontal flight sends y instead of x, but the receiver always queues the value as x.
-		if (isFly && vertical == 0) { //if fly and horizontal
+		// A vertical flight sends y instead of x, but the receiver always queues the value as x.
+		if (isFly && horizontal == 0) { //if fly and vertical
 				data = BitConverter.GetBytes (ry);
 				dir = diry;
 		} else {
@@ -573,7 +573,7 @@ public class MultiplayerManager : MonoBehaviour, RealTimeMultiplayerListener
 		mes [1] = ((byte)move);
 			
 		mes [2] = ((byte)dir);
-		mes [3] = ((byte)vertical);
+		mes [3] = ((byte)horizontal);
 		data.CopyTo (mes, 4);
 
 		// Only the player whose turn it is sends, so the replayed moves are not echoed back.
