@@ -24,7 +24,7 @@ public class Lufa : MonoBehaviour {
 	public Transform parent;
 
     public bool isShooting = false;
-	private float tt;
+	private float shotPower;
 
 	public Animator shotAnimator;
 	public Animation anim;
@@ -43,7 +43,7 @@ public class Lufa : MonoBehaviour {
     private static float maxPower = 7;
     private int oldAmmo = 0;
     private TankMovement tankMove;
-    private int c;
+    private int steps;
 
     void Awake(){
         gm = GameManager.getInstance;
@@ -80,10 +80,10 @@ public class Lufa : MonoBehaviour {
 		if (upDown > 0) {
 			if (tempAngle < 90 || tempAngle >= 330) {
 				this.transform.Rotate (Vector3.forward, 1, Space.World );
-                // Online, c counts 1-degree steps so a remote move can be replayed step for step.
+                // Online, steps counts the 1-degree turns so a remote move can be replayed step for step.
                 if (mm != null)
                 {
-                    c++;
+                    steps++;
                 }
             }
 		}
@@ -92,17 +92,17 @@ public class Lufa : MonoBehaviour {
 				this.transform.Rotate (Vector3.back, 1,Space.World );
                 if (mm != null)
                 {
-                    c++;
+                    steps++;
                 }
             }
 		}
         
 		setCanonAngleToText ();
-		// Replays an opponent's move: once c reaches the recorded step count, drops that move and
+		// Replays an opponent's move: once steps reaches the recorded step count, drops that move and
 		// starts the next queued one. Only when no barrel or tank move is left does a pending shot fire.
-		if (mm != null && BattleManager.turn != MultiplayerManager.myPos && c == counter && counter > 0) {
+		if (mm != null && BattleManager.turn != MultiplayerManager.myPos && steps == counter && counter > 0) {
 
-            mm.ShowMPStatus("bar c: "+c);
+            mm.ShowMPStatus("bar c: "+steps);
             StopBarrelMove();
 			shouldMove = true;
 			if (mm.bMoves.Count > 0) {
@@ -145,22 +145,22 @@ public class Lufa : MonoBehaviour {
 				
 				BattleManager.activePlayer.shotsCount++;
 				
-				float tempTT=0; 
+				float power=0; 
 				// Clamps charge to the range 1..maxPower (7). Shot force is bulletSpeed * power,
-				// e.g. tt 3 gives 1500 along the aim direction.
-				if (tt > maxPower){
-					tempTT = maxPower; 
+				// e.g. shotPower 3 gives 1500 along the aim direction.
+				if (shotPower > maxPower){
+					power = maxPower; 
 				}
-				if (tt <= maxPower){
-					tempTT = tt; 
+				if (shotPower <= maxPower){
+					power = shotPower; 
 				}
-				if (tt < 1){
-					tempTT = 1; 
+				if (shotPower < 1){
+					power = 1; 
 				}
 				
 				Vector3 dir = (crosshair.position - spawn).normalized;
 				Quaternion bulletRot = Quaternion.Euler(0f, 0f, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
-				Vector2 shotForce = new Vector2(dir.x, dir.y) * bulletSpeed*tempTT;
+				Vector2 shotForce = new Vector2(dir.x, dir.y) * bulletSpeed*power;
 				
 				bullet = Instantiate(ammo, spawn, bulletRot) as GameObject;
 				if (ammo.name.Contains("Multi")) {
@@ -289,11 +289,11 @@ public class Lufa : MonoBehaviour {
     {
         // Charge grows by about 0.05 per frame plus elapsed time, so it depends on frame rate; it
         // lights bars 0..7, and shotLvls needs at least 8 entries.
-        tt += Time.deltaTime + 0.05f;
-        int t = Mathf.RoundToInt(tt);
-        if (t <= maxPower)
+        shotPower += Time.deltaTime + 0.05f;
+        int bar = Mathf.RoundToInt(shotPower);
+        if (bar <= maxPower)
         {
-            shotLvls[t].enabled = true;
+            shotLvls[bar].enabled = true;
         }
  
     }
@@ -322,8 +322,8 @@ public class Lufa : MonoBehaviour {
 	public void upArrowOff(){
         upDown = 0;
         // The finished hold's step count becomes the move count recorded for replay.
-        counter = c;
-        c = 0;
+        counter = steps;
+        steps = 0;
 	}
 	
 	public void downArrowOn(){
@@ -333,8 +333,8 @@ public class Lufa : MonoBehaviour {
 	
 	public void downArrowOff(){
         upDown = 0;
-        counter = c;
-        c = 0; 
+        counter = steps;
+        steps = 0; 
 	}
 
 	public void StartBarrelMove(){
@@ -348,12 +348,12 @@ public class Lufa : MonoBehaviour {
 	public void StopBarrelMove(){
 		mm.bMoves.RemoveFirst ();
 		upDown = 0;
-		c = 0;
+		steps = 0;
 	}
 
     public void ShotBtnOn()
     {
-        tt = 0;
+        shotPower = 0;
         LoadAmmo();
         isShooting = true;
         
@@ -375,7 +375,7 @@ public class Lufa : MonoBehaviour {
 
     public float getPowerShot()
     {
-        return tt;
+        return shotPower;
     }
     
     /// <summary>
@@ -385,7 +385,7 @@ public class Lufa : MonoBehaviour {
     public void ShotMP(float power, int ammo)
     {
 
-        this.tt = power;
+        this.shotPower = power;
         this.ammoIndex = ammo;
         LoadAmmo();
         if (mm.moves.Count == 0&&mm.bMoves.Count==0) {
