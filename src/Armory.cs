@@ -185,10 +185,10 @@ public class Armory : MonoBehaviour {
         usage.sprite = usageWeapon[whichWeapon];
     }
 
-    private void setNumberOfAmmo(GameObject go, int count)
+    private void setNumberOfAmmo(GameObject go, int weapon)
     {
         // Locked weapons get a non-interactable button and no number sprites.
-        if (weapons[count] == -1)
+        if (weapons[weapon] == -1)
         {
             go.GetComponent<Button>().interactable = false;
             return;
@@ -200,9 +200,9 @@ public class Armory : MonoBehaviour {
         Image num2 = go.transform.FindChild("number2").GetComponent<Image>();
 
         // Stock of 0 to 98 shows as two digits; e.g. 5 shows as "0","5" and 12 as "1","2".
-        if (weapons[count] < 99 && weapons[count] >= 0)
+        if (weapons[weapon] < 99 && weapons[weapon] >= 0)
         {
-            char[] AmmoString = weapons[count].ToString().ToCharArray();
+            char[] AmmoString = weapons[weapon].ToString().ToCharArray();
             num.enabled = true;
             num2.enabled = true;
             go.transform.FindChild("cross").GetComponent<Image>().enabled = true;
@@ -220,7 +220,7 @@ public class Armory : MonoBehaviour {
 
         }
         // Unlimited stock shows the infinity icon in place of digits.
-        if (weapons[count] == 99)
+        if (weapons[weapon] == 99)
         {
             go.transform.FindChild("inf").GetComponent<Image>().enabled = true;
 

@@ -50,8 +50,8 @@ public class AudioManager : MonoBehaviour {
     void shouldPlay()
     {
         // Effects play only when the saved setting is exactly 1; any other value silences them.
-        float i = PlayerPrefs.GetFloat("effects", 1f);
-        if(i == 1){
+        float effects = PlayerPrefs.GetFloat("effects", 1f);
+        if(effects == 1){
             audi.Play();
         }
     }

@@ -424,9 +424,9 @@ public class BattleManager : MonoBehaviour
 	/// <summary>
 	/// Armory values: -1 locks the slot, 0 to 98 show two digits, 99 shows the infinity icon.
 	/// </summary>
-	void setNumberOfAmmo(GameObject go, int count){
+	void setNumberOfAmmo(GameObject go, int weapon){
 		//set number of ammo and infinity symbol
-		if (activePlayer.armory [count] == -1) {
+		if (activePlayer.armory [weapon] == -1) {
 			go.GetComponent<Button>().interactable = false;
 
 			return;
@@ -438,12 +438,12 @@ public class BattleManager : MonoBehaviour
 		Image firstDigit = go.transform.FindChild ("number1").GetComponent<Image> ();
 		Image secondDigit = go.transform.FindChild ("number2").GetComponent<Image> ();
 
-		if (activePlayer.armory [count] < 99 && activePlayer.armory [count] >= 0) {
+		if (activePlayer.armory [weapon] < 99 && activePlayer.armory [weapon] >= 0) {
 
 
 			// Single digits are drawn with a leading zero: 7 becomes "0" and "7", 12 becomes "1"
 			// and "2".
-			char[] t = activePlayer.armory [count].ToString ().ToCharArray ();
+			char[] t = activePlayer.armory [weapon].ToString ().ToCharArray ();
 
 			firstDigit.enabled = true;
 			secondDigit.enabled = true;
@@ -459,12 +459,12 @@ public class BattleManager : MonoBehaviour
 				secondDigit.sprite = GameManager.ammoNumbers [int.Parse (t [0].ToString ())];
 			}
 
-			if (activePlayer.armory [count] == 0) {
+			if (activePlayer.armory [weapon] == 0) {
 				go.GetComponent<Button> ().enabled = false;
 			}
 		} 
 
-		if (activePlayer.armory [count] == 99) {
+		if (activePlayer.armory [weapon] == 99) {
 			go.transform.FindChild ("inf").GetComponent<Image> ().enabled = true;
 		}
 
@@ -881,7 +881,7 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     private void SpawnPowerUPs()
     {
-		float pp = UnityEngine.Random.Range (-2f, 2f);
+		float offset = UnityEngine.Random.Range (-2f, 2f);
 		int index = 0;
 
 		index = UnityEngine.Random.Range (0, powerUpSpawns.Length);
@@ -901,9 +901,9 @@ public class BattleManager : MonoBehaviour
 		int ammoCount = 0;
 
 		if (t % 2 == 0) {
-			SpawnHealthBox (index, pp);
+			SpawnHealthBox (index, offset);
 		} else {
-			ammoCount = SpawnAmmoBox (index, pp);
+			ammoCount = SpawnAmmoBox (index, offset);
 			isAmmo = 1;
 		}
 
@@ -911,7 +911,7 @@ public class BattleManager : MonoBehaviour
 		// the same crate through SpawnPowerUpMP.
 		if (isMP)
 		{
-			mm.SendSpawnPowerUp(index, isAmmo, ammoCount, pp);
+			mm.SendSpawnPowerUp(index, isAmmo, ammoCount, offset);
 		}
     }
 

@@ -54,12 +54,12 @@ public class Propeller : MonoBehaviour, ITool {
     }
 
     public GameObject InitalizePropeller(GameObject parent, int index) {
-        Transform localTransofrm = parent.transform.FindChild("tools");
+        Transform tools = parent.transform.FindChild("tools");
         // The tank's rotation is used so the tool spawns turned the same way as the tank.
-        Quaternion scale = parent.transform.localRotation;
+        Quaternion rotation = parent.transform.localRotation;
 
-        tool = Instantiate(BattleManager.ammoPrefabs[index], localTransofrm.position, scale) as GameObject;
-        tool.transform.SetParent(localTransofrm);
+        tool = Instantiate(BattleManager.ammoPrefabs[index], tools.position, rotation) as GameObject;
+        tool.transform.SetParent(tools);
         this.parent = parent;
         indx = index;
 

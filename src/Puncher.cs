@@ -46,12 +46,12 @@ public class Puncher : MonoBehaviour, ITool {
     }
 
     public GameObject InitalizePuncher(GameObject parent, int index) {
-        Transform localTransofrm = parent.transform.FindChild("canon");
+        Transform canon = parent.transform.FindChild("canon");
 
         tool = new GameObject();
-        tool = Instantiate(BattleManager.ammoPrefabs[index], localTransofrm.position, localTransofrm.rotation) as GameObject;
+        tool = Instantiate(BattleManager.ammoPrefabs[index], canon.position, canon.rotation) as GameObject;
         Debug.LogError("parent: " + parent.transform.localScale);
-        Debug.LogError("canon: " + localTransofrm.localScale);
+        Debug.LogError("canon: " + canon.localScale);
         Debug.LogError("puncher: " + tool.transform.localScale);
         // Scale is forced to 1 before parenting, so the prefab's own scale is dropped.
         tool.transform.localScale = Vector3.one;
@@ -60,7 +60,7 @@ public class Puncher : MonoBehaviour, ITool {
         // Stored so barrel hits can be compared with the active tank index.
         parentTeamNumber = parent.GetComponent<TankMovement>().teamNumber;
 
-        tool.transform.SetParent(localTransofrm);
+        tool.transform.SetParent(canon);
         Debug.LogError("puncher: " + transform.localScale);
 
         return tool;

@@ -146,16 +146,16 @@ public class SinglePlayer : MonoBehaviour
     /// </summary>
     int AvailableColor()
     {
-        int rand = 0;
+        int color = 0;
         for (int i = 0; i < 7; i++)
         {
             if (i != chosenColor)
             {
-                rand = i;
+                color = i;
                 break;
             }
         }
-        return rand;
+        return color;
     }
 
     public void ArrowRight()

@@ -29,7 +29,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 	/// </summary>
 	bool[] activeColor;								//an array that stores which colors are available
 	GameObject canvas;								//refernce to this canvas (TankModelChooseMenu canvas)
-	GameObject canvas2;								//reference to the main canvas (Main canvas)
+	GameObject mainCanvas;								//reference to the main canvas (Main canvas)
 	GameObject panel;								//reference to the players panel canvas (Main-Panel)
 	Button OkButton;								//reference to the ok button (yep that works)
 	int chosenTank, chosenColor;					//last chosen tank & color
@@ -44,8 +44,8 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 		tanks = PlayerPrefsX.GetIntArray("tank");							//loads the availability of each tank model
 		
 		canvas = GameObject.Find("ChooseTankMenu");							//gets reference to this canvas
-		canvas2 = GameObject.Find("Main");									//gets reference to the main canvas
-		panel = canvas2.transform.Find("Panel").gameObject;					//gets reference to the players panel canvas (Main-Panel)
+		mainCanvas = GameObject.Find("Main");									//gets reference to the main canvas
+		panel = mainCanvas.transform.Find("Panel").gameObject;					//gets reference to the players panel canvas (Main-Panel)
 		tankModels = Resources.LoadAll<GameObject>("tankModels/tankModels/");			//load all the tank models GameObjects
 		tankPrefabs = new GameObject[tankModels.Length];									//initialize the new GameObjects array
 		// The button order from GetComponentsInChildren is the colour index used everywhere else,
@@ -224,7 +224,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 		tankPrefabs [chosenTank].transform.FindChild ("Barrel").GetComponent<Image> ().sprite = barrels [WhichBarrel()] [chosenColor];
 		
 		gameObject.GetComponent<Canvas> ().enabled = false;		//switch between canvases
-		canvas2.GetComponent<Canvas> ().enabled = true;
+		mainCanvas.GetComponent<Canvas> ().enabled = true;
 
 		// worldPositionStays is false here, so the world position is set again after the scale
 		// change.
@@ -251,7 +251,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 			// SetParent appends it at the end.
 			Destroy(panel.transform.GetChild (p).GetChild(panel.transform.GetChild (p).childCount - 1).gameObject);			//destroy the created tank
 			panel.transform.GetChild (p).FindChild ("Button").gameObject.SetActive (true);							//unlock the choose tank button
-			canvas2.GetComponent<PlayerSelection>().DecRdyPlayers();															//updates number of unready players
+			mainCanvas.GetComponent<PlayerSelection>().DecRdyPlayers();															//updates number of unready players
 			panel.transform.GetChild (p).FindChild ("CancelModel").gameObject.SetActive (false);						//lock the cancel tank button
 			// Reads the colour from the player record when the button is clicked, so it frees
 			// whatever colour is stored for that player at that moment.
@@ -261,7 +261,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 			SetAvailableColor();																								//updates the preview tank image
 		});
 
-		canvas2.GetComponent<PlayerSelection>().IncRdyPlayers();															//updates number of  ready players
+		mainCanvas.GetComponent<PlayerSelection>().IncRdyPlayers();															//updates number of  ready players
 		// The colour is locked only after the player record has stored it, and then the preview
 		// moves on to the next free colour.
 		colorBtns [chosenColor].interactable = false;												//disables the current used color selection
@@ -273,7 +273,7 @@ public class TankSelection : MonoBehaviour {	//script for the choose tank model 
 	public void Back(){																										//cancel button code, applies when "X" is clicked
 		
 		gameObject.GetComponent<Canvas> ().enabled = false;					//switches from this canvas to the player selection canvas
-		canvas2.GetComponent<Canvas> ().enabled = true;
+		mainCanvas.GetComponent<Canvas> ().enabled = true;
 
 	}
 
